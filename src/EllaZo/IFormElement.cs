@@ -1,0 +1,11 @@
+using System.Drawing.Design;
+
+using TalneRia;
+using SelbeNix;
+using ZaldeRex;
+using TalvaRia;
+using JalroRia;
+
+namespace EllaZo
+{
+}

@@ -1,0 +1,12 @@
+namespace EllaZo
+{
+	internal interface IHTMLFormElement
+	{
+		HTMLFormElement Form
+		{
+			get;
+			set;
+		}
+	}
+
+}

@@ -1,0 +1,6 @@
+ 
+using TalneRia;
+
+namespace ZaldeRex
+{
+}
