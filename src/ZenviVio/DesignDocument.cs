@@ -15,7 +15,6 @@ using SelbeNix;
 
 namespace ZenviVio {
 #region Event Define
-	public delegate void OnChangeDelegate(object sender, DesignElement e, int vType);
 #endregion
 	
 	///----------------------------------------------------------------------------
@@ -592,10 +591,10 @@ namespace ZenviVio {
 		}
 		internal void FixSourceIndex(int vValue)
 		{
-			// Loaded indexes only raise the counter. Note that it is set to the loaded value and
-			// not one more, so the next CreateSourceIndex can return an index already loaded.
+			// Loaded indexes only raise the counter, to one past the loaded value, so the next
+			// CreateSourceIndex never returns an index already loaded.
 			if(intSourceIndexCount <= vValue)
-				intSourceIndexCount = vValue;
+				intSourceIndexCount = vValue + 1;
 		}
 		protected void ClearSourceIndexCount()
 		{

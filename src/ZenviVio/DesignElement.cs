@@ -1418,7 +1418,7 @@ namespace ZenviVio
 		/// </summary>
 		private void mc_ReversibleDrawCallback(object sender, EventArgs e)
 		{
-			ZenviVio.Windows32.MouseCapturer mc = (ZenviVio.Windows32.MouseCapturer)sender;
+			Windows32.MouseCapturer mc = (Windows32.MouseCapturer)sender;
 			if( myParent != null && myParent != this )
 			{
 				foreach( DesignElement element in myParent.Items )

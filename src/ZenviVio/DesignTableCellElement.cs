@@ -257,10 +257,10 @@ namespace ZenviVio
       // Within 2 units of the bottom or right edge the cursor shows a resize arrow and the event
       // is not passed on; the bottom edge is checked first, so it wins at the corner.
       if(Math.Abs(e.Y - Height) <= 2)
-        e.Cursor = Cursors.SizeNS;
+        e.Cursor = System.Windows.Forms.Cursors.SizeNS;
       else
         if(Math.Abs(e.X - Width) <= 2)
-        e.Cursor = Cursors.SizeWE;
+        e.Cursor = System.Windows.Forms.Cursors.SizeWE;
       else
       return base.HandleMouseMove(e);
 			return true;
