@@ -54,7 +54,7 @@ namespace ZenviVio
 			set {base.Selected = value;}
 		}
 		
-		public override JalroRia.DesignDocument OwnerDocument
+		public override DesignDocument OwnerDocument
 		{
 			get{return myOwnerDocument;}
 			set{
@@ -1227,7 +1227,7 @@ namespace ZenviVio
 			if (!myOwnerDocument.Runtime && Selected && DesignMode)
 			{
 				
-				JalroRia.DragRectangle Ins=new JalroRia.DragRectangle(e.ViewBounds,true);
+				DragRectangle Ins=new DragRectangle(e.ViewBounds,true);
 				Ins.Focus=IsCurrent;
 				Ins.RefreshView(e.Graphics);
 			}
@@ -1266,6 +1266,28 @@ namespace ZenviVio
 			myBorder.Draw(e);
 		}
 		
+		/// <summary>
+		/// The absolute bounds of VisibleItems, in that order, each inflated by inflate;
+		/// Rectangle.Empty for transparent children, so they cover nothing.
+		/// </summary>
+		protected Rectangle[] GetAbsChildBounds(int inflate)
+		{
+			DesignElementList myItemList=VisibleItems;
+			Rectangle[] Rects=new Rectangle[myItemList.Count];
+			for(int i=0;i<myItemList.Count;i++)
+			{
+				DesignElement item=myItemList[i];
+				if (item.Transparent)
+					Rects[i]=Rectangle.Empty;
+				else
+				{
+					Rects[i]=item.AbsBounds;
+					Rects[i].Inflate(inflate,inflate);
+				}
+			}
+			return Rects;
+		}
+
 		protected virtual void DrawChildren(DesignPaintEventArgs e)
 		{
 			Rectangle[] Rects=GetAbsChildBounds(0);

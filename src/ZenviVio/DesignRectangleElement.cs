@@ -9,6 +9,8 @@ namespace ZenviVio
 	/// </summary>
 	public class DesignRectangleElement : DesignElement
 	{
+		public static Font DefaultFont = System.Windows.Forms.Control.DefaultFont;
+
 		/// <summary>
 		/// 左边空白
 		/// </summary>
