@@ -1,5 +1,4 @@
 using System;
-using Microsoft.Vsa;
 using System.Drawing;
 using System.Windows.Forms.Design;
 

@@ -7,12 +7,6 @@ using JalroRia;
 
 namespace TalvaRia {
 	/// <summary>
-	/// Raised with the list and the row whose value changed; the row is the selected one when the
-	/// change came without an explicit row.
-	/// </summary>
-	public delegate void PropertyListItemHandler(object sender,PropertyListItem item);
-
-	/// <summary>
 	/// Owner-drawn grid of fixed-height rows, each split into a caption column and a value column,
 	/// with one shared text box and one shared combo box moved over the selected row for editing.
 	/// </summary>
@@ -182,6 +176,7 @@ namespace TalvaRia {
 		/// 刷新某个Item
 		/// </summary>
 		private void InvalidateItem(int index) {
+			if(index<0) return;
 			Rectangle rect = GetItemBounds(index);
 			// Item bounds are in view coordinates; shifting by the scroll position turns them into
 			// client coordinates for Invalidate.
@@ -212,8 +207,7 @@ namespace TalvaRia {
 			// Locked rows can neither be selected nor edited.
 			if(this[i].Locked) return;
 			
-			// When nothing is selected IndexOf gives -1, which only invalidates an empty band
-			// above the first row.
+			// When nothing is selected IndexOf gives -1, which InvalidateItem skips.
 			if(myItems.IndexOf(mySelectedItem)!=i) {
 				InvalidateItem(myItems.IndexOf(mySelectedItem));
 				mySelectedItem = myItems[i];
@@ -241,6 +235,7 @@ namespace TalvaRia {
 				switchControl = myTextBox;
 			else if(mySelectedItem.InitEditorControl(myCboBox)) 
 				switchControl = myCboBox;
+			myTextBox.Modified = false;
 			if(switchControl != myTextBox) myTextBox.Hide();
 			if(switchControl != myCboBox) myCboBox.Hide();
 			if(switchControl!=null) {
@@ -357,9 +352,10 @@ namespace TalvaRia {
 			return rReturn;
 		}
 		public void RefreshView(Graphics g,Rectangle ClipRect) {
-			// Covers every row touching the clip rectangle; iLast is clamped so a clip below the
-			// last row draws nothing extra.
+			// Covers every row touching the clip rectangle; both ends are clamped so a clip above
+			// the first or below the last row draws nothing extra.
 			int iFirst = (int)Math.Floor((double)ClipRect.Top/(double)intItemHeight);
+			if(iFirst < 0) iFirst = 0;
 			int iLast = (int)Math.Ceiling((double)ClipRect.Bottom/(double)intItemHeight);
 			if(iLast > myItems.Count-1) iLast = myItems.Count-1;
 
