@@ -7,4 +7,14 @@ namespace JalroRia
 	/// groups.
 	/// </summary>
 	public delegate void XButtonClickHandler(XButtonGroup ButtonGroup,XButtonGroup.XButton Button);		
+
+	/// <summary>
+	/// Group of buttons named by XButtonClickHandler.
+	/// </summary>
+	public class XButtonGroup
+	{
+		public class XButton
+		{
+		}
+	}
 }
