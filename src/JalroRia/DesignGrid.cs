@@ -89,14 +89,14 @@ namespace JalroRia
 			// A width or height of zero or less turns the grid off for drawing and for alignment.
 			if (intGridWidth <= 0 || intGridHeight <= 0)
 				return;
-			// The transform is read before GetHdc, because the Graphics object can't be used while
-			// its HDC is held.
+			// Each grid point is mapped through the transform by hand and filled as one device
+			// pixel with the transform reset, so dots stay one pixel at any zoom.
 			Matrix gm = null;
 			if (g.Transform != null)
 				gm = g.Transform.Clone();
-			int iDC = (int)g.GetHdc();
 			try
 			{
+				g.ResetTransform();
 				ClipRect.Intersect(ViewBounds);//得到相交矩形
 				//绘制栅格点
 				int ix = (int)ViewBounds.Left + (int)(Math.Ceiling((double)((ClipRect.Left - ViewBounds.Left)/intGridWidth)) * intGridWidth);
@@ -109,13 +109,11 @@ namespace JalroRia
 							pp[0].X = x;
 							pp[0].Y = y;
 							gm.TransformPoints(pp);
-							// Each point is mapped through the page transform and painted as a
-							// single black pixel, whatever the zoom.
-							Gdi32.SetPixel(iDC,pp[0].X,pp[0].Y,0);
+							g.FillRectangle(Brushes.Black, pp[0].X, pp[0].Y, 1, 1);
 						}
 						else
 						{
-							Gdi32.SetPixel(iDC,x,y,0);
+							g.FillRectangle(Brushes.Black, x, y, 1, 1);
 						}
 			}
 			catch(Exception err)
@@ -124,10 +122,12 @@ namespace JalroRia
 			}
 			finally
 			{
+				// The saved transform is put back on every path.
 				if (gm != null)
+				{
+					g.Transform = gm;
 					gm.Dispose();
-				// The HDC is released on every path, or the Graphics stays locked.
-				g.ReleaseHdc(new IntPtr(iDC));
+				}
 			}
 		}
 		/// <summary>

@@ -361,8 +361,7 @@ namespace JalroRia
 		public void DrawRule(Graphics Graphics, Rectangle ClipRect) {
 			Rectangle myClipRect = myBounds;
 			if (!ClipRect.IsEmpty) myClipRect.Intersect(ClipRect);
-			// This exits early when the clip misses the rule entirely, so nothing is drawn and the
-			// device context is never taken.
+			// This exits early when the clip misses the rule entirely, so nothing is drawn.
 			if (myClipRect.Width <= 0 || myClipRect.Height <= 0) return;
 
 			using (SolidBrush b = new SolidBrush(intBackColor)) {
@@ -435,21 +434,19 @@ namespace JalroRia
 				}
 			}
 
-			// Between GetHdc and ReleaseHdc no GDI+ drawing may be done on this Graphics. Only the
-			// inversions below run in that span.
-			IntPtr hdc = Graphics.GetHdc();
+			// The margin bands are shaded with the fore colour at half opacity over the
+			// background drawn above.
+			SolidBrush mb = new SolidBrush(Color.FromArgb(128, intForeColor));
 
 			Rectangle mark = LeftMarginRectangle;
 			if (!mark.IsEmpty) {
-                // The band is shrunk by 1 pixel at top and bottom so the inversion does not cover
+                // The band is shrunk by 1 pixel at top and bottom so the shading does not cover
                 // the border line drawn above.
                 mark.Y += 1;
                 mark.Height -= 2;
 
-				// InvertRect flips pixels, so painting the same band twice restores it. The band
-				// therefore relies on the full repaint of the background done above.
 				if (mark.Width > 0 && mark.Height > 0)
-					Windows32.User32.InvertRect(hdc.ToInt32(), FixRectangle(mark));
+					Graphics.FillRectangle(mb, FixRectangle(mark));
 
 			}
 			
@@ -459,10 +456,10 @@ namespace JalroRia
                 mark.Height -= 2;
 
                 if (mark.Width > 0 && mark.Height > 0)
-                    Windows32.User32.InvertRect(hdc.ToInt32(), FixRectangle(mark));
+                    Graphics.FillRectangle(mb, FixRectangle(mark));
 
 			}
-			Graphics.ReleaseHdc(hdc);
+			mb.Dispose();
 		}
 
 		/// <summary>

@@ -56,6 +56,22 @@ namespace JalroRia
 		/// </summary>
 		private StringFormatFlags intStringFormatFlags;
 		/// <summary>
+		/// Text in the control text colour and the default font, centred vertically; icons at
+		/// the 16x16 of the image lists.
+		/// </summary>
+		public LabelDrawer()
+		{
+			myIconSize = new Size(16,16);
+			intForeColor = SystemColors.ControlText;
+			myFont = System.Windows.Forms.Control.DefaultFont;
+			intLineAlign = StringAlignment.Center;
+		}
+		public LabelDrawer(Rectangle bounds,string text) : this()
+		{
+			myBounds = bounds;
+			strText = text;
+		}
+		/// <summary>
 		/// 标签框体的范围
 		/// </summary>
 		public Rectangle Bounds

@@ -18,6 +18,14 @@ namespace JalroRia
 			public string Key=null;
 			public Image Image=null;
 		}
+		/// <summary>
+		/// Creates an empty list of 16x16 images.
+		/// </summary>
+		public XImageList()
+		{
+			InnerList=new ArrayList();
+			myImageSize=new Size(16,16);
+		}
 		#region Property
 		/// <summary>
 		/// ImageList item collection
