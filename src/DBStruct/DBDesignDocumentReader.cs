@@ -50,7 +50,7 @@ namespace DBStruct
 				System.Xml.XmlDocument xslDoc = new XmlDocument();
 				// The name must match the embedded resource. If the resource is missing, the
 				// stream is null and Load throws.
-				System.IO.Stream xslFile = this.GetType().Assembly.GetManifestResourceStream("XDesigner.DBStruct.convert_pdm.xml");
+				System.IO.Stream xslFile = this.GetType().Assembly.GetManifestResourceStream("DBStruct.pdm2dbstruct.xsl");
 				xslDoc.Load(xslFile) ;
 				xslFile.Close();
 				// Passing strFileName lets the stylesheet receive it as "xmlsource".

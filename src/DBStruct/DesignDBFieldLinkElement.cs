@@ -1,7 +1,6 @@
 using ZenviVio;
 using TalneRia;
 using TalvaRia;
-using PropertyEditor;
 
 namespace DBStruct
 {

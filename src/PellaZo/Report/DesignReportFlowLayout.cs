@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Printing;
 using TalneRia;
 using ZenviVio;
-using PellaZoResource;
 using TalvaRia;
 using ContentAlignment = TalneRia.ContentAlignment;
 

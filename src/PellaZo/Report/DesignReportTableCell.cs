@@ -109,7 +109,7 @@ namespace PellaZo.Report
 		#endregion
 
 		#region ===HTML显示===
-		internal protected override void WriteHTML(ReportHtmlBuilder myBuilder)
+		internal override void WriteHTML(ReportHtmlBuilder myBuilder)
 		{
 			myBuilder.WriteStartElement("td");
 			myBuilder.BeginWriteStyle();	
@@ -197,7 +197,7 @@ namespace PellaZo.Report
 		/// 修正换页
 		/// </summary>
 		/// <param name="info">换页信息</param>
-		internal protected override void FixPageLine(PageLineInfo info)
+		internal override void FixPageLine(PageLineInfo info)
 		{
 			// Once the new-page handling has dealt with the break, nothing below applies.
 			if (this.FixPageLineForNewPage_ConvertPageLine(info))

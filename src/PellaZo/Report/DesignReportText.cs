@@ -66,7 +66,7 @@ namespace PellaZo.Report
 		/// 修正换页
 		/// </summary>
 		/// <param name="info">换页信息</param>
-		internal protected override void FixPageLine(PageLineInfo info)
+		internal override void FixPageLine(PageLineInfo info)
 		{
 			if (this.FixPageLineForNewPage_ConvertPageLine(info))
 				return;
@@ -137,7 +137,7 @@ namespace PellaZo.Report
 		}
 		#endregion			
 		#region ===打印===
-		internal protected override void WriteHTML(ReportHtmlBuilder myBuilder)
+		internal override void WriteHTML(ReportHtmlBuilder myBuilder)
 		{
 			myBuilder.WriteStartElement("span");
 			myBuilder.WriteAttributeString("id",this.strID);

@@ -7,7 +7,6 @@ using System.Collections;
 using DBStruct;
 using System.Data.OleDb;
 using ZenviVio;
-using XDesignerUI;
 
 namespace PellaZo.ReportDesigner
 {
@@ -166,7 +165,7 @@ namespace PellaZo.ReportDesigner
 			this.HideSelection = false;
 			// Image order matters: index 0 is the database image used for documents, index 1 the
 			// table image for every other element (see GetImageIndex).
-			XDesignerImageList imglist = new XDesignerImageList();
+			PellaZoImageList imglist = new PellaZoImageList();
 			imglist.Add("database.bmp");
 			imglist.Add("table.bmp");
 			this.ImageList = imglist.CreateStdImageList();

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using PellaZo.Report;
 using ZenviVio;
 using TalneRia;
-using XDesignerUI ;
 
 namespace PellaZo.ReportDesigner
 {
@@ -25,7 +24,7 @@ namespace PellaZo.ReportDesigner
 		{
 			ArrayList list = new ArrayList();
 			element = element.Parent ;
-			DesignReportTable row = null;
+			DesignReportTableRow row = null;
 			while (element != null)
 			{
 				if (element is DesignReportDocument)
