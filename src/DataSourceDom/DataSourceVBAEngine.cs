@@ -4,7 +4,7 @@ namespace DataSourceDom
 	/// Compiles the VBA script of each data source in the owner document as a separate module.
 	/// OwnerDocument must be set before use.
 	/// </summary>
-	public class DataSourceVBAEngine : XDesignerScript.VBAEngineBase {
+	public class DataSourceVBAEngine : PellaZoVBA.VBAEngineBase {
 		protected DataSourceDocument myOwnerDocument = null;
 		public DataSourceDocument OwnerDocument
 		{
