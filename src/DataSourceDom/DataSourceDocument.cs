@@ -382,7 +382,7 @@ namespace DataSourceDom
 
         public virtual string FormatString(string vFormat, string vValue, DataSourceElement ds)
         {
-            vFormat = myOwnerDocument.ExecuteVariableString(vFormat, strValue, true);
+            vFormat = myOwnerDocument.ExecuteVariableString(vFormat, vValue, true);
 
             if (StringFormatHelper.IsBlankString(vFormat))
                 return vValue;
@@ -635,9 +635,10 @@ namespace DataSourceDom
                                 sb.Append(ds.Value);
                             else if (string.Compare(strName, "@value", true) == 0)
                             {
-                                sb.Append(" ? ");
+                                sb.Append(conn is Npgsql.NpgsqlConnection ? " @p" + cmd.Parameters.Count + " " : " ? ");
 
                                 IDbDataParameter dp1 = cmd.CreateParameter();
+                                NameDBParameter(conn, dp1, cmd.Parameters.Count);
                                 cmd.Parameters.Add(dp1); ;
                                 dp1.Value = ds.Value;
                             }
@@ -649,9 +650,10 @@ namespace DataSourceDom
                                 if (myVariables.ContainsValue(strName))
                                 {
                                     IDbDataParameter dp1 = cmd.CreateParameter();
+                                    NameDBParameter(conn, dp1, cmd.Parameters.Count);
                                     cmd.Parameters.Add(dp1); ;
                                     dp1.Value = myVariables[strName].Text;
-                                    sb.Append(" ? ");
+                                    sb.Append(conn is Npgsql.NpgsqlConnection ? " @" + dp1.ParameterName + " " : " ? ");
                                 }
                                 else
                                     sb.Append("[" + strName + "]");
@@ -701,6 +703,16 @@ namespace DataSourceDom
 					cmd.Dispose();
 			}
 			
+		}
+		// Npgsql takes no '?': its parameters are named p0, p1 ... and sent untyped, so the
+		// server infers their types as it does for a literal.
+		private static void NameDBParameter(IDbConnection conn, IDbDataParameter dp, int index)
+		{
+			if (conn is Npgsql.NpgsqlConnection)
+			{
+				dp.ParameterName = "p" + index;
+				((Npgsql.NpgsqlParameter)dp).NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Unknown;
+			}
 		}
 		virtual public string GetDBValue(string strSQL)
 		{

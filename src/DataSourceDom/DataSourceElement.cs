@@ -551,9 +551,13 @@ namespace DataSourceDom
                     IDataReader myReader = CreateReader();
                     if (myReader != null)
                     {
+                        // A resumed reader still holds the row refused at the group boundary.
+                        bool bolPending = InteruptReader && bolRowPending;
+                        bolRowPending = false;
                         InteruptReader = false;
-                        while (myReader.Read())
+                        while (bolPending || myReader.Read())
                         {
+                            bolPending = false;
                             if (ExecuteDataSourceOneRecord(myReader,ref i) == false)
                             {
                                 break;
@@ -752,6 +756,7 @@ namespace DataSourceDom
             // InteruptReader set, so the open reader is kept for the next call.
             if (vlngRecordCountMode > 0 && RecordCount > 0 && (RecordCount % vlngRecordCountMode) == 0)
             {
+                bolRowPending = myReader != null;
                 intValueStatus = 1;
                 InteruptReader = true;
                 return false;
@@ -1008,6 +1013,8 @@ namespace DataSourceDom
         protected XmlWriter myOutputWriter = null;
 
         protected IDataReader myInnerReader = null;
+        // The reader's current row was read but refused at a group boundary
+        protected bool bolRowPending = false;
         #endregion
 
         #endregion

@@ -14,8 +14,9 @@ namespace ZaldeRex
 	{
 		/// <summary>
 		/// Returns null for a null string, an unparsable string, or one without a Provider key.
-		/// Provider XMLHttpConnection (any case) gives an XMLHttpConnection, any provider
-		/// containing "SQL" gives a SqlConnection, and all others give an OleDbConnection.
+		/// Provider XMLHttpConnection (any case) gives an XMLHttpConnection, Npgsql or PostgreSQL
+		/// (any case) an NpgsqlConnection, any other provider containing "SQL" gives a
+		/// SqlConnection, and all others give an OleDbConnection.
 		/// </summary>
 		static public IDbConnection CreateConnection(string strConn)
 		{
@@ -40,6 +41,8 @@ namespace ZaldeRex
 						{
 							strNewConnString+=theKey.Keys[i]+"="+ theKey.Get( theKey.Keys[i] )+ ";";
 						}
+						if(strValue=="NPGSQL" || strValue=="POSTGRESQL")
+							return new Npgsql.NpgsqlConnection(strNewConnString);
 						return new SqlConnection(strNewConnString);
 					}
 					else
