@@ -27,7 +27,7 @@ namespace EllaZo
 		public void LoadBinary(byte[] bs)
 		{
 			myDocument = new HtmlDocument();
-			Encoding encoding = myDocument.DetectEncoding(new MemoryStream(bs));
+			Encoding encoding = myDocument.DetectEncoding(new MemoryStream(bs), true);
 			myDocument.Load(new MemoryStream(bs), encoding == null ? Encoding.GetEncoding(936) : encoding, true);
 		}
 
