@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using TalneRia;
 using ZenviVio;
 using JalroRia;
-using TalneRia.Print;
 
 namespace PellaZo
 {

@@ -535,11 +535,11 @@ namespace PellaZo
         /// rather than the element argument. OnRefreshTreeNode is called there without a null
         /// check, so it must be set before edits occur.
         /// </summary>
-        private void myDocument_OnChange(DesignDocument document, DesignElement element, ChangeMode ChangeMode)
+        private void myDocument_OnChange(DesignDocument document, DesignElement element, int mode)
         {
             if (element == null)
                 return;
-            switch (ChangeMode)
+            switch ((ChangeMode)mode)
             {
                 case ChangeMode.Add:
                     myTreeView.AddElement(element);

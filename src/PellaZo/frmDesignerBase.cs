@@ -82,11 +82,11 @@ namespace PellaZo {
 		/// <summary>
 		/// 工具条图片列表
 		/// </summary>
-		protected JalroRia.PellaZoImageList  imgToolbar=new JalroRia.PellaZoImageList();
+		protected PellaZoImageList  imgToolbar=new PellaZoImageList();
 		/// <summary>
 		/// 程序图片列表
 		/// </summary>
-		protected JalroRia.PellaZoImageList imgApp=new JalroRia.PellaZoImageList();
+		protected PellaZoImageList imgApp=new PellaZoImageList();
 		protected ContextMenu myRunScriptMenu=new ContextMenu();
 
 		/// <summary>
@@ -1274,7 +1274,7 @@ namespace PellaZo {
 		}
 
 		private void CompiliteScript(bool bolAlert) {
-			DesignVBAClass vbaElement=myDesignDocument.VBAElement;
+			PellaZoVBA.PellaZoVBAElement vbaElement=myDesignDocument.VBAElement;
 			// The editor text becomes the script source before StartScript runs. On failure, the
 			// previous Modified state is kept.
 			vbaElement.SourceText=this.txtScript.Text;
