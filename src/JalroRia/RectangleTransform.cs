@@ -11,7 +11,7 @@ namespace JalroRia
 	/// rectangles (the bands of the document each page shows). Painting raises Paint once per
 	/// visible mapping with the Graphics set up to draw in document coordinates.
 	/// </summary>
-	public class RectangleTransform
+	public class RectangleTransform : IEnumerable
 	{
 		private ArrayList myItems = new ArrayList();
 		private RectangleTransformItem myCurrentItem = null;
@@ -53,6 +53,11 @@ namespace JalroRia
 		public void Clear()
 		{
 			myItems.Clear();
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return myItems.GetEnumerator();
 		}
 
 		/// <summary>
