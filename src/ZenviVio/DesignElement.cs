@@ -218,7 +218,7 @@ namespace ZenviVio
 			else
 			{
 				Rectangle r = Rectangle.Intersect( this.AbsBounds , item.DescRect );
-				if( !r.IsEmpty ) 
+				if( r.Width > 0 && r.Height > 0 ) 
 				{
 					r.Location = item.UnTransform( r.Location );
 					map.AddRect( r , this.Link , this.TipText ) ;

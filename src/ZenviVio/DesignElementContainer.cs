@@ -711,9 +711,11 @@ namespace ZenviVio
 
 		public override void AfterLoad()
 		{
-			
-			for (int i=0;i<myItems.Count;i++)
-				myItems[i].AfterLoad();
+			// A copy, because a sub-report placeholder removes itself from the list in AfterLoad.
+			DesignElement[] items=new DesignElement[myItems.Count];
+			myItems.CopyTo(items,0);
+			foreach (DesignElement item in items)
+				item.AfterLoad();
 			if (!myOwnerDocument.FastLoad)
 				ExecuteLayout();
 		}

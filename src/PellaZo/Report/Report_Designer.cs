@@ -784,7 +784,7 @@ namespace PellaZo.Report
 			else
 			{
 				Rectangle descRect = Rectangle.Intersect(AbsBounds, item.DescRect);
-				if (!descRect.IsEmpty)
+				if (descRect.Width > 0 && descRect.Height > 0)
 				{
 					descRect.Location = item.UnTransform(descRect.Location);
 					map.AddPie(
