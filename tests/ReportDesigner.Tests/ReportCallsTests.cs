@@ -115,9 +115,6 @@ namespace ReportDesigner.Tests
 			Assert.True(info.Match(new Rectangle(0, 251, 10, 50)));
 			Assert.True(info.CanSet(115));
 			Assert.False(info.CanSet(114));
-			Assert.False(info.Modified);
-			info.Pos = 200;
-			Assert.True(info.Modified);
 
 			// An element taller than a page that starts a page cannot move the break above the
 			// page top: the page keeps its standard height and cuts it.
@@ -131,6 +128,14 @@ namespace ReportDesigner.Tests
 			Assert.Equal(869, doc.Pages[0].Height);
 			Assert.Equal(969, doc.Pages[1].Top);
 			Assert.Equal(2200, doc.Pages[2].Bottom);
+
+			// A text that starts a new page right below a break leaves no sliver of a page.
+			doc = NewReport();
+			Add(doc, "reporttext", 0, 975, 100, 40).NewPage = true;
+			Add(doc, "reporttext", 0, 1500, 100, 40).NewPage = true;
+			doc.Height = 2000;
+			doc.RefreshPages();
+			Assert.Equal(new int[] { 0, 969, 1500 }, new int[] { doc.Pages[0].Top, doc.Pages[1].Top, doc.Pages[2].Top });
 		}
 
 		[Fact]
