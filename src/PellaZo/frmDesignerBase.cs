@@ -1283,6 +1283,8 @@ namespace PellaZo {
 				if(bolAlert)
 					myControl.Alert(GetStringRes("compilteok"),false);
 			}
+			else if(bolAlert)
+				myControl.Alert("编译错误\r\n"+vbaElement.Engine.CompileMessage,true);
 		}
 
 		private void cmdRun_Click(object sender,EventArgs e) {
