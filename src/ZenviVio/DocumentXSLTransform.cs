@@ -38,7 +38,7 @@ namespace ZenviVio
 			if (myDocument == null) return false;
 			XmlDocument myXMLDoc = new XmlDocument();
 			myDocument.ToXMLDocument(myXMLDoc);
-			StringWriter sw = new StringWriter();
+			StringWriter sw = new UTF8StringWriter();
 			try
 			{
 				if (strXSLFile == null)
@@ -81,6 +81,17 @@ namespace ZenviVio
 		{
 			using (StreamWriter writer = new StreamWriter(strFileName, false, Encoding.UTF8))
 				writer.Write(strResult);
+		}
+
+		/// <summary>
+		/// Declares UTF-8 in the XML declaration and HTML meta the transform writes, as SaveResult writes.
+		/// </summary>
+		private class UTF8StringWriter : StringWriter
+		{
+			public override Encoding Encoding
+			{
+				get{ return Encoding.UTF8; }
+			}
 		}
 	}
 }
