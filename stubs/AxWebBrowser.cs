@@ -39,6 +39,8 @@ namespace AxSHDocVw
 		public void Navigate(string URL,ref object Flags,ref object TargetFrameName,ref object PostData,ref object Headers)
 		{
 			myTextBox.Text = File.ReadAllText(URL);
+			// Mono skips the dock layout of this control while it was hidden; shown now, lay it out.
+			PerformLayout();
 		}
 	}
 
