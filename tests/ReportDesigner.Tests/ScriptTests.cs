@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using JalroRia;
+using PellaZo;
+using PellaZoVBA;
+using Xunit;
+
+namespace ReportDesigner.Tests
+{
+	/// <summary>
+	/// The VBA tab, the run-script menu, vbs: commands and window_load, through the designer window.
+	/// </summary>
+	public class ScriptTests
+	{
+		/// <summary>
+		/// Starts the designer as Program.Main does, minus the splash and Application.Run.
+		/// </summary>
+		internal static frmReportDesigner Start()
+		{
+			AppResource.ResourceFileName = "ReportDesigner.appresource.xml";
+			frmReportDesigner frm = new frmReportDesigner();
+			frm.Show();
+			frm.AfterLoad();
+			return frm;
+		}
+
+		internal static object Field(frmDesignerBase frm, string name)
+		{
+			return typeof(frmDesignerBase).GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(frm);
+		}
+
+		internal static object Call(frmDesignerBase frm, string name, params object[] args)
+		{
+			return typeof(frmDesignerBase).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, args);
+		}
+
+		/// <summary>
+		/// What the VBA tab's Compile button runs, minus its message box.
+		/// </summary>
+		static void Compile(frmDesignerBase frm, string script)
+		{
+			((Control)Field(frm, "txtScript")).Text = script;
+			Call(frm, "CompiliteScript", false);
+		}
+
+		static DesignerVBAEngine Engine(frmDesignerBase frm)
+		{
+			return frm.Control.Document.VBAElement.Engine;
+		}
+
+		/// <summary>
+		/// Starts the designer with this text in the script file the start reads.
+		/// </summary>
+		static frmReportDesigner StartWithScript(string script)
+		{
+			string file = Path.Combine(Application.StartupPath, "ReportDesigner.vbs");
+			File.WriteAllText(file, script);
+			try
+			{
+				return Start();
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void RunMenuListsTheMethodsAndRunsTheChosenOne()
+		{
+			using (frmReportDesigner frm = Start())
+			{
+				Compile(frm, "Sub First()\r\nwindow.Status = \"first\"\r\nEnd Sub\r\nSub Second()\r\nwindow.Status = \"second \" & document.Items.Count\r\nEnd Sub\r\n");
+				Assert.True((bool)Call(frm, "InitScriptMenu"));
+				ContextMenu menu = (ContextMenu)Field(frm, "myRunScriptMenu");
+				Assert.Equal(2, menu.MenuItems.Count);
+				Assert.Equal("First", menu.MenuItems[0].Text);
+				menu.MenuItems[1].PerformClick();
+				Assert.Equal("second 0", frm.Status);
+			}
+		}
+
+		[Fact]
+		public void StartRunsWindowLoad()
+		{
+			using (frmReportDesigner frm = StartWithScript("Sub window_load()\r\nwindow.Status = \"loaded\"\r\nEnd Sub\r\n"))
+				Assert.Equal("loaded", frm.Status);
+		}
+
+		[Fact]
+		public void StartKeepsTheCompileErrorOfABrokenScript()
+		{
+			using (frmReportDesigner frm = StartWithScript("Sub window_load()\r\nx = nosuch\r\nEnd Sub\r\n"))
+			{
+				Assert.False(Engine(frm).IsCompiled);
+				// The line is the script file's own line.
+				Assert.Contains("DesignerScript(2): BC30451", Engine(frm).CompileMessage);
+			}
+		}
+
+		[Fact]
+		public void VbsToolbarCommandReachesItsMethod()
+		{
+			using (frmReportDesigner frm = Start())
+			{
+				// The toolbar's vbs: command runs Outer, which sends vbs:Inner through the window.
+				Compile(frm, "Sub Outer()\r\nwindow.HandleCommand(\"vbs:Inner\")\r\nEnd Sub\r\nSub Inner()\r\nwindow.Status = \"inner\"\r\nEnd Sub\r\n");
+				XToolButton button = new XToolButton();
+				button.Command = "vbs:Outer";
+				Call(frm, "CommandButtonClick", frm.myToolbar, button);
+				Assert.Equal("inner", frm.Status);
+			}
+		}
+
+		[Fact]
+		public void MethodNameIgnoresCaseAndTakesSenderAndArgs()
+		{
+			using (frmReportDesigner frm = Start())
+			{
+				Compile(frm, "Sub Greet(sender, args)\r\nwindow.Status = sender & args(0)\r\nEnd Sub\r\n");
+				frm.Control.Document.ExecuteScriptMethod("greet", "a", new object[]{ "b" });
+				Assert.Equal("ab", frm.Status);
+			}
+		}
+
+		[Fact]
+		public void FailedCompileDropsTheScriptCompiledBefore()
+		{
+			using (frmReportDesigner frm = Start())
+			{
+				Compile(frm, "Sub Old()\r\nwindow.Status = \"old\"\r\nEnd Sub\r\n");
+				Assert.True(Engine(frm).IsCompiled);
+				Compile(frm, "Sub Old(\r\n");
+				Assert.False(Engine(frm).IsCompiled);
+				Assert.NotNull(Engine(frm).CompileMessage);
+				frm.Status = "";
+				frm.Control.Document.ExecuteScriptMethod("Old", null, null);
+				Assert.Equal("", frm.Status);
+			}
+		}
+	}
+}
