@@ -184,7 +184,9 @@ namespace TalvaRia {
 			this.Invalidate(rect);
 		}
 		protected override void HandleResize() {
-			intWidth = myControl.ClientSize.Width;
+			// The display width leaves out the scroll bar, which Mono counts into ClientSize and
+			// which would cover the "..." button.
+			intWidth = myControl.DisplayRectangle.Width;
 			Refresh();
 		}
 		protected override void HandlePaint(Graphics Graphics,Rectangle ClipRectangle) {
@@ -224,6 +226,9 @@ namespace TalvaRia {
 				myTextBox_LostFocus(myCboBox,null);
 				myCboBox.Hide();
 			}
+			// Mono raises the LostFocus of a hidden combo box only when the next editor takes the
+			// focus; unbound here, it cannot commit again then and refresh away that editor.
+			if(myCboBox.Tag!=mySelectedItem) myCboBox.Tag = null;
 			Rectangle rect = GetValueBounds(i);
 			Control switchControl = null;
 			// Cleared before InitEditorControl sets the text, since that assignment raises
@@ -318,7 +323,7 @@ namespace TalvaRia {
 			if(myCboBox!=null) myCboBox.Hide();
 			if(myControl!=null) {
 				this.AutoScrollMinSize = new Size(1,ViewHeight);
-				intWidth = myControl.ClientSize.Width;
+				intWidth = myControl.DisplayRectangle.Width;
 			}
 			if(g == null) return;
 			SizeF sz;
@@ -420,9 +425,9 @@ namespace TalvaRia {
 
 		private void myTextBox_KeyDown(object sender,KeyEventArgs e) {
 			if(e.KeyCode==Keys.Enter) {
-				// Hiding the text box raises LostFocus, which commits the edit.
+				// Commits the edit and hides the box; Mono raises no LostFocus for a hidden box.
 				if(myTextBox.Visible) {
-					myTextBox.Visible = false;
+					myTextBox_LostFocus(myTextBox,null);
 					this.InvalidateItem(myItems.IndexOf(mySelectedItem));
 				} else if(myCboBox.Visible) {
 					if(mySelectedItem.ReadFromEditorControl( myCboBox )) {
