@@ -274,7 +274,8 @@ namespace JalroRia
 					// touches its group.
 					if( IsPushButton && bolPushed && StringFormatHelper.HasContent(strGroup) && myOwnerButtons != null)
 					{
-						foreach (XToolButton aButton in myOwnerButtons)
+						// A group spans all bars of the toolbar: the designer's create tools fill two.
+						foreach (XToolButton aButton in (myOwnerToolbar != null ? myOwnerToolbar.AllButtons : myOwnerButtons))
 						{
 							// Group names must match exactly, with case-sensitive comparison.
 							// Hidden buttons keep their pushed state.
