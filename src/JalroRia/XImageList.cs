@@ -185,7 +185,11 @@ namespace JalroRia
 				// Transparency is applied only to bitmaps and only when a colour other than
 				// Color.Transparent was set, so the default leaves pixels untouched.
 				if(img is Bitmap && intTransparentColor!=Color.Transparent)//如果是位图，则置透明色
+				{
+					// libgdiplus leaves a 24-bit bitmap opaque; its 32-bit copy takes the colour.
+					img=new Bitmap(img);
 					((Bitmap)img).MakeTransparent(intTransparentColor);
+				}
 				int i=Add(vKey,img);//调用底层生成方法，直接输入img对象		
 				// The stream is closed here once the image has been added, so a caller's stream
 				// cannot be reused afterwards.
