@@ -4,19 +4,20 @@ using System.Windows.Forms;
 namespace PellaZo
 {
 	/// <summary>
-	/// Starts the report designer behind the splash window.
+	/// Starts the report designer behind the splash window; with the argument dbstruct, the
+	/// database structure designer.
 	/// </summary>
 	public class Program
 	{
 		[STAThread]
-		static void Main()
+		static void Main(string[] args)
 		{
 			// Must precede the first AppResource.Instance.
 			AppResource.ResourceFileName = "ReportDesigner.appresource.xml";
 			dlgFlash flash = new dlgFlash();
 			flash.Show();
 			flash.Refresh();
-			frmReportDesigner frm = new frmReportDesigner();
+			frmDesignerBase frm = args.Length>0 && args[0]=="dbstruct" ? (frmDesignerBase)new frmDBStructDesigner() : new frmReportDesigner();
 			// Show runs Form_Load, and so InitForm.
 			frm.Show();
 			frm.AfterLoad();
