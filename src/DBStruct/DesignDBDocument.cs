@@ -224,7 +224,11 @@ namespace DBStruct
 						field.Desc=field.FName;		//描述 缺省为字段名
 					table.Add(field);
 				}
+				table.RefreshPreferredWidth();
+				table.Resize();
 			}
+			// Read tables start without size or place; they are laid out as Unite does.
+			this.InitChildLocation(10,10,1500);
 		}
 
 		/// <summary>
