@@ -175,6 +175,8 @@ namespace JalroRia
 				// positive ones. Example: scrolled 100 px right gives p.X = -100; with dx = 20 the
 				// new value is 20 - (-100) = 120.
 				this.AutoScrollPosition = new Point(dx - p.X, dy - p.Y);
+				if (this.myScrollControl != null)
+					this.myScrollControl.Invalidate();
 			}
 		}
 

@@ -271,10 +271,10 @@ namespace JalroRia
 					bolModified = true;//不用Modified，避免再次触发Paint，由toolbar的MouseDown Paint
 					// Other buttons are released only when this push button is being pushed in,
 					// has a non-empty group and belongs to a collection. Releasing a button never
-					// touches its group.
+					// touches its group. A group may span the toolbar's bars.
 					if( IsPushButton && bolPushed && StringFormatHelper.HasContent(strGroup) && myOwnerButtons != null)
 					{
-						foreach (XToolButton aButton in myOwnerButtons)
+						foreach (XToolButton aButton in (myOwnerToolbar != null ? myOwnerToolbar.AllButtons : myOwnerButtons))
 						{
 							// Group names must match exactly, with case-sensitive comparison.
 							// Hidden buttons keep their pushed state.

@@ -63,11 +63,12 @@ namespace PellaZo
 		}
 
 		/// <summary>
-		/// Whether the toolbar button shows as pressed. The base action never does.
+		/// Whether the toolbar button shows as pressed. The base action keeps the state its push
+		/// button last had (BoolValue).
 		/// </summary>
 		public virtual bool Pushed
 		{
-			get{return false;}
+			get{return bolValue;}
 		}
 		/// <summary>
 		/// Runs Handler if it is set. Subclasses replace this with their own command.

@@ -554,7 +554,12 @@ namespace PellaZo
                             document.CurrentObject.SaveProperties(myPropertyList.Items);
                             myPropertyList.Refresh();
                         }
+                        // Moving the node in the tree (a z-order change) drops the tree's selection;
+                        // the guard keeps that from changing the document's current object.
+                        bool bolOldRunning = bolRunning;
+                        bolRunning = true;
                         myTreeView.UpdateElement(document.CurrentObject);
+                        bolRunning = bolOldRunning;
                         TreeNode tn = myTreeView.GetNode(document.CurrentObject);
                         if (tn != null)
                             OnRefreshTreeNode(tn, document.CurrentObject);
@@ -643,8 +648,13 @@ namespace PellaZo
             TreeNode cNode = GetTreeNode(element);
             if (cNode != null)
             {
+                // Clearing the nodes drops the tree's selection; the guard keeps that from changing
+                // the document's current object, and the current node is selected again.
+                bolRunning = true;
                 cNode.Nodes.Clear();
                 RefreshSubTreeView(cNode, element);
+                myTreeView.SelectedElement = myDocument.CurrentObject;
+                bolRunning = false;
             }
 
         }

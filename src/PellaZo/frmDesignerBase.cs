@@ -239,6 +239,7 @@ namespace PellaZo {
             {
                 act.SetDesignerForm(this);
                 act.SetToolbar(myToolbar);
+                act.BoolValue = myToolbar.GetPushed(act.Name);
                 act.Document = myDesignDocument;
             }
 
@@ -326,6 +327,7 @@ namespace PellaZo {
 			// about 4.21.
 			myDesignDocument.ViewScale.Zoom(1.3333334F);
 			myDesignDocument.FixBounds(true);
+			ctlDesign.Refresh();
 			if(myDesignDocument.ViewScale.XZoom>4)
 				this.myToolbar.SetButtonEnable("zoomout",false);
 			myToolbar.SetButtonEnable("zoomin",true);

@@ -257,9 +257,13 @@ namespace ZenviVio {
 				r = element.Bounds;
 				r.Offset(-myRect.Left,-myRect.Top);
 				element.Bounds = r;
+				// Text lines and layouts are measured here, as a loaded element is.
+				element.RefreshSize();
 			}
 			myParent.Items.AddRange(items);
 			Modified = true;
+			myParent.Invalidate();
+			UpdateView();
 
 			return true;
 		}
