@@ -175,6 +175,8 @@ namespace JalroRia
 				// positive ones. Example: scrolled 100 px right gives p.X = -100; with dx = 20 the
 				// new value is 20 - (-100) = 120.
 				this.AutoScrollPosition = new Point(dx - p.X, dy - p.Y);
+				// On Mono a scroll on both axes leaves part of the uncovered area unpainted, so the
+				// whole view is drawn again.
 				if (this.myScrollControl != null)
 					this.myScrollControl.Invalidate();
 			}
