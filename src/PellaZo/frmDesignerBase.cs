@@ -1003,12 +1003,16 @@ namespace PellaZo {
 			// QuerySave returns false when the user cancels, or when the chosen save fails. In
 			// that case the current document is left untouched.
 			if(QuerySave()) {
+				// No removed element may stay current: the Title change below updates the tree
+				// node of the current one.
+				myDesignDocument.SetCurrentObject(myDesignDocument);
 				myDesignDocument.Clear();
-				myDesignDocument.Modified=false;
 				myDesignDocument.FixBounds(true);
 
 				myDesignDocument.Desc="新增文档";
 				myDesignDocument.Title="新增文档";
+				// After the Title, whose setter marks the document changed.
+				myDesignDocument.Modified=false;
 				myDesignDocument.PreviewInvalidate=true;
 				RefreshView();
 				// FileName is cleared only after RefreshView, so UpdateFormText inside it still

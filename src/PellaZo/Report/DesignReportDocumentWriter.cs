@@ -28,6 +28,9 @@ namespace PellaZo.Report
 
 		public override bool Save(string strFileName)
 		{
+			// As the reader does, an .xml file is plain XML.
+			if (TalneRia.FileHelper.GetExtension(strFileName) == "XML")
+				return base.Save(strFileName);
 			TalneRia.FileHelper.SaveBinaryFile(strFileName, GetBytes());
 			return true;
 		}
