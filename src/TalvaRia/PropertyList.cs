@@ -184,7 +184,7 @@ namespace TalvaRia {
 			this.Invalidate(rect);
 		}
 		protected override void HandleResize() {
-			intWidth = myControl.ClientSize.Width;
+			intWidth = myControl.DisplayRectangle.Width;
 			Refresh();
 		}
 		protected override void HandlePaint(Graphics Graphics,Rectangle ClipRectangle) {
@@ -318,7 +318,8 @@ namespace TalvaRia {
 			if(myCboBox!=null) myCboBox.Hide();
 			if(myControl!=null) {
 				this.AutoScrollMinSize = new Size(1,ViewHeight);
-				intWidth = myControl.ClientSize.Width;
+				// Not ClientSize: Mono lays the scroll bar over the client area and the edit buttons.
+				intWidth = myControl.DisplayRectangle.Width;
 			}
 			if(g == null) return;
 			SizeF sz;
@@ -407,7 +408,9 @@ namespace TalvaRia {
 				}
 				myTextBox.Visible = false;
 			} else if(sender==myCboBox) {
-				if(myCboBox.Tag is PropertyListItem) {
+				// A hidden combo box has been committed already. Mono raises its LostFocus only when
+				// the next editor takes the focus, and the refresh would then hide that editor.
+				if(myCboBox.Visible && myCboBox.Tag is PropertyListItem) {
 					PropertyListItem _item = (PropertyListItem)myCboBox.Tag;
 					// The combo box always reports a change on losing focus, whether or not the
 					// value differed.
@@ -420,9 +423,9 @@ namespace TalvaRia {
 
 		private void myTextBox_KeyDown(object sender,KeyEventArgs e) {
 			if(e.KeyCode==Keys.Enter) {
-				// Hiding the text box raises LostFocus, which commits the edit.
+				// Commits the edit and hides the text box; Mono raises no LostFocus on hiding it.
 				if(myTextBox.Visible) {
-					myTextBox.Visible = false;
+					myTextBox_LostFocus(myTextBox,null);
 					this.InvalidateItem(myItems.IndexOf(mySelectedItem));
 				} else if(myCboBox.Visible) {
 					if(mySelectedItem.ReadFromEditorControl( myCboBox )) {
