@@ -15,6 +15,8 @@ namespace PellaZo
 			AppResource.ResourceFileName = "ReportDesigner.appresource.xml";
 			dlgFlash flash = new dlgFlash();
 			flash.Show();
+			// Under Mono a window shown before the message loop paints only once its events run.
+			Application.DoEvents();
 			flash.Refresh();
 			frmReportDesigner frm = new frmReportDesigner();
 			// Show runs Form_Load, and so InitForm.
