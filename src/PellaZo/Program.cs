@@ -16,6 +16,8 @@ namespace PellaZo
 			AppResource.ResourceFileName = "ReportDesigner.appresource.xml";
 			dlgFlash flash = new dlgFlash();
 			flash.Show();
+			// Under Mono a window shown before the message loop paints only once its events run.
+			Application.DoEvents();
 			flash.Refresh();
 			frmDesignerBase frm = args.Length>0 && args[0]=="dbstruct" ? (frmDesignerBase)new frmDBStructDesigner() : new frmReportDesigner();
 			// Show runs Form_Load, and so InitForm.
