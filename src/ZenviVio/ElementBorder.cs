@@ -82,13 +82,17 @@ namespace ZenviVio
         }
         public virtual bool SaveProperties(IPropertyPackage Loader)
         {
-            // Each value is written with a default. The dash style, Enable and the four side flags
-            // are neither saved nor loaded.
+            // Each value is written with a default. The dash style and Enable are neither saved
+            // nor loaded.
             Loader.SetColor("bordercolor", intBorderColor, SystemColors.ControlText);
             Loader.SetColor("backcolor", intBackColor, SystemColors.Control);
             Loader.SetInteger("borderwidth", intBorderWidth, 1);
             Loader.SetEnum("shape", intShape, BorderShapeConst.Rectangle);
             Loader.SetInteger("roundradio", intRoundRadio, 0);
+            Loader.SetBoolean("leftborder", bolLeftBorder, true);
+            Loader.SetBoolean("topborder", bolTopBorder, true);
+            Loader.SetBoolean("rightborder", bolRightBorder, true);
+            Loader.SetBoolean("bottomborder", bolBottomBorder, true);
             return true;
         }//SaveProperties
         public virtual bool LoadProperties(IPropertyPackage Saver)
@@ -105,6 +109,12 @@ namespace ZenviVio
                 intShape = (BorderShapeConst)Saver.GetEnum("shape", BorderShapeConst.Rectangle);
             if (Saver.HasModified("roundradio"))
                 intRoundRadio = Saver.GetInteger("roundradio", 0);
+            // The sides are read even when absent: a side left out was saved as its default, on,
+            // while an element such as the label starts with all sides off.
+            bolLeftBorder = Saver.GetBoolean("leftborder", true);
+            bolTopBorder = Saver.GetBoolean("topborder", true);
+            bolRightBorder = Saver.GetBoolean("rightborder", true);
+            bolBottomBorder = Saver.GetBoolean("bottomborder", true);
             return true;
         }//LoadProperties
         /// <summary>

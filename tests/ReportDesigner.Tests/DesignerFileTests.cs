@@ -37,6 +37,7 @@ namespace ReportDesigner.Tests
 				label.Text = "合计";
 				label.Font = new Font(Control.DefaultFont.FontFamily, 14, FontStyle.Bold);
 				label.Border.BackColor = Color.Yellow;
+				label.Border.LeftBorder = true;
 				doc.FileName = file;
 				frm.HandleCommand("save");
 				Assert.False(doc.Modified);
@@ -59,6 +60,8 @@ namespace ReportDesigner.Tests
 				Assert.Equal(14f, back.Font.Size);
 				Assert.True(back.Font.Bold);
 				Assert.Equal(Color.Yellow.ToArgb(), back.Border.BackColor.ToArgb());
+				Assert.True(back.Border.LeftBorder);
+				Assert.False(back.Border.TopBorder);
 				Assert.Equal(file, doc.FileName);
 			}
 			finally
