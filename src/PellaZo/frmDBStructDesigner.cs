@@ -45,8 +45,6 @@ namespace PellaZo
 
 		public override void InitForm()
 		{
-			imgToolbar.ImageSize = new Size(16,16);
-			imgApp.ImageSize = new Size(16,16);
 			imgToolbar.TransparentColor = Color.White;
 			imgApp.TransparentColor = Color.White;
 			base.InitForm();

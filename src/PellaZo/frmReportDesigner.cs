@@ -50,8 +50,6 @@ namespace PellaZo
 
 		public override void InitForm()
 		{
-			imgToolbar.ImageSize = new Size(16,16);
-			imgApp.ImageSize = new Size(16,16);
 			// White is the background of the image art.
 			imgToolbar.TransparentColor = Color.White;
 			imgApp.TransparentColor = Color.White;
