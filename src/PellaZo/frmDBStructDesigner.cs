@@ -52,20 +52,6 @@ namespace PellaZo
 			myControl.FillTemplateList(cboTemplate,"*.xsl");
 		}
 
-		/// <summary>
-		/// Template 0 shows the document XML; the others are XSLT files beside the program.
-		/// </summary>
-		protected override void cmdCreateCode_Click(object sender,EventArgs e)
-		{
-			if(cboTemplate.SelectedIndex==0)
-				ShowSourceCode(myDesignDocument);
-			else
-			{
-				myDesignDocument.ForXSLTFlag = true;
-				ShowCreatedCode(myTransform.LoadAndTransform(GetFullFileName(cboTemplate.Text+".xsl")) ? myTransform.Result : null,null);
-			}
-		}
-
 		protected override void RegisteActions()
 		{
 			base.RegisteActions();

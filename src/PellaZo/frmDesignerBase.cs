@@ -1198,7 +1198,17 @@ namespace PellaZo {
 			return new DesignerVBAWindow(this);
 		}
 		
-		protected virtual void cmdCreateCode_Click(object sender,EventArgs e) { }
+		/// <summary>
+		/// Template 0 shows the document XML; the others are XSLT files beside the program.
+		/// </summary>
+		protected virtual void cmdCreateCode_Click(object sender,EventArgs e) {
+			if(cboTemplate.SelectedIndex==0)
+				ShowSourceCode(myDesignDocument);
+			else {
+				myDesignDocument.ForXSLTFlag = true;
+				ShowCreatedCode(myTransform.LoadAndTransform(GetFullFileName(cboTemplate.Text+".xsl")) ? myTransform.Result : null,null);
+			}
+		}
 
 
 		protected System.Xml.XmlDocument CreateXMLDoc(ZenviVio.DesignElement element) {

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Drawing;
 using System.Text;
 
 namespace PeltaRio
@@ -7,7 +6,7 @@ namespace PeltaRio
 	/// <summary>
 	/// The class for bar code 128, in one of its three character sets.
 	/// </summary>
-	public class BarCode128 : BarCodeBase
+	public class BarCode128 : ModuleBarCodeBase
 	{
 		/// <summary>
 		/// Character set: 0 = A (upper case and control characters), 1 = B (printable ASCII),
@@ -79,21 +78,6 @@ namespace PeltaRio
 				DrawPattern(Patterns[v]);
 			DrawPattern(Patterns[106]);
 			return true;
-		}
-
-		/// <summary>
-		/// Each pattern digit is the width of one element in modules (1 to 4), bars and spaces
-		/// alternating from a bar.
-		/// </summary>
-		protected override void DrawPattern(string vText)
-		{
-			for (int i = 0; i < vText.Length; i++)
-			{
-				int width = (vText[i] - '0') * NarrowBarWidth;
-				if (!CalcuteSize)
-					Graph.FillRectangle((i % 2 == 0) ? Brushes.Black : Brushes.White, LeftCount, Bounds.Top, width, Bounds.Height);
-				LeftCount += width;
-			}
 		}
 	}
 }

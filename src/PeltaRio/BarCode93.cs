@@ -1,12 +1,11 @@
 using System.Collections;
-using System.Drawing;
 
 namespace PeltaRio
 {
 	/// <summary>
 	/// The class for bar code 93
 	/// </summary>
-	public class BarCode93 : BarCodeBase
+	public class BarCode93 : ModuleBarCodeBase
 	{
 		// The characters Code 93 encodes directly, in the order of their values 0 to 42.
 		private const string Chars = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
@@ -61,21 +60,6 @@ namespace PeltaRio
 			for (int i = 0; i < values.Count; i++)
 				sum += (int)values[i] * ((values.Count - 1 - i) % MaxWeight + 1);
 			return sum % 47;
-		}
-
-		/// <summary>
-		/// Each pattern digit is the width of one element in modules (1 to 4), bars and spaces
-		/// alternating from a bar.
-		/// </summary>
-		protected override void DrawPattern(string vText)
-		{
-			for (int i = 0; i < vText.Length; i++)
-			{
-				int width = (vText[i] - '0') * NarrowBarWidth;
-				if (!CalcuteSize)
-					Graph.FillRectangle((i % 2 == 0) ? Brushes.Black : Brushes.White, LeftCount, Bounds.Top, width, Bounds.Height);
-				LeftCount += width;
-			}
 		}
 	}
 }
