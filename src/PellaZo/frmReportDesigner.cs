@@ -23,6 +23,7 @@ namespace PellaZo
 		protected override void InitDesignDocument()
 		{
 			myDesignDocument = new PellaZo.Report.DesignReportDocument();
+			myDesignDocument.Grid = new JalroRia.DesignGrid();
 		}
 
 		/// <summary>

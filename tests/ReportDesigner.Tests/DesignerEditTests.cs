@@ -29,7 +29,7 @@ namespace ReportDesigner.Tests
 		/// <summary>
 		/// Starts the designer as Program.Main does, without the message loop, and loads the XML.
 		/// </summary>
-		static frmReportDesigner Start(string xml)
+		internal static frmReportDesigner Start(string xml)
 		{
 			AppResource.ResourceFileName = "ReportDesigner.appresource.xml";
 			frmReportDesigner frm = new frmReportDesigner();
@@ -387,9 +387,6 @@ namespace ReportDesigner.Tests
 		[InlineData("alignwidth", "b", 20, 200, 100, 20)]
 		[InlineData("alignheight", "b", 20, 200, 60, 40)]
 		[InlineData("alignsize", "b", 20, 200, 100, 40)]
-		// The page has no grid: the grid commands leave the elements.
-		[InlineData("aligngrid", "b", 20, 200, 60, 20)]
-		[InlineData("aligngridsize", "b", 20, 200, 60, 20)]
 		// By left: b 20, a 100, c 300; by top: a 100, b 200, c 320. The step is 10 without a grid.
 		[InlineData("alignlinedis", "a", 160, 100, 100, 40)]
 		[InlineData("biglinedis", "c", 320, 320, 80, 30)]
@@ -418,6 +415,28 @@ namespace ReportDesigner.Tests
 				if (top < 0)
 					top = (doc.ClientHeight - height) / 2;
 				Assert.Equal(new Rectangle(left, top, width, height), e.Bounds);
+			}
+			finally
+			{
+				frm.Dispose();
+			}
+		}
+
+		// The page's grid is 10 by 10: positions and sizes are cut down to it, a size to one cell at least.
+		[Theory]
+		[InlineData("aligngrid", 20, 200, 57, 14)]
+		[InlineData("aligngridsize", 23, 205, 50, 10)]
+		public void GridCommandsAlignTheSelectionToThePageGrid(string command, int left, int top, int width, int height)
+		{
+			frmReportDesigner frm = Start(ThreeLabels.Replace("<left>20</left><top>200</top><width>60</width><height>20</height>",
+				"<left>23</left><top>205</top><width>57</width><height>14</height>"));
+			try
+			{
+				DesignDocument doc = frm.Control.Document;
+				doc.SetCurrentObject(doc.GetElementById("a"));
+				doc.GetElementById("b").Selected = true;
+				Assert.True(frm.HandleCommand(command));
+				Assert.Equal(new Rectangle(left, top, width, height), doc.GetElementById("b").Bounds);
 			}
 			finally
 			{
