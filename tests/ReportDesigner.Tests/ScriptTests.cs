@@ -6,6 +6,7 @@ using JalroRia;
 using PellaZo;
 using PellaZoVBA;
 using Xunit;
+using ZenviVio;
 
 namespace ReportDesigner.Tests
 {
@@ -122,6 +123,30 @@ namespace ReportDesigner.Tests
 				Compile(frm, "Sub Greet(sender, args)\r\nwindow.Status = sender & args(0)\r\nEnd Sub\r\n");
 				frm.Control.Document.ExecuteScriptMethod("greet", "a", new object[]{ "b" });
 				Assert.Equal("ab", frm.Status);
+			}
+		}
+
+		// A text set by a script is drawn at once, for a label and for a text element.
+		[Fact]
+		public void TextSetByAScriptIsRepainted()
+		{
+			using (frmReportDesigner frm = DesignerEditTests.Start("<reportdocument version=\"1.0\"><ReportItems>"
+				+ "<reportlabel><id>l</id><left>20</left><top>20</top><width>100</width><height>20</height><text>L</text></reportlabel>"
+				+ "<reporttext><id>t</id><left>20</left><top>80</top><width>100</width><height>40</height><text>T</text></reporttext>"
+				+ "</ReportItems></reportdocument>"))
+			{
+				DesignDocument doc = frm.Control.Document;
+				doc.UpdateView();
+				int paints = 0;
+				doc.BindControl.Paint += delegate { paints++; };
+				Compile(frm, "Sub SetText(id, args)\r\ndocument.GetElementById(id).Text = \"ScriptLabel\"\r\nEnd Sub\r\n");
+				foreach (string id in new string[] { "l", "t" })
+				{
+					paints = 0;
+					doc.ExecuteScriptMethod("SetText", id, null);
+					Assert.Equal("ScriptLabel", ((DesignTextElement)doc.GetElementById(id)).Text);
+					Assert.True(paints > 0, id);
+				}
 			}
 		}
 

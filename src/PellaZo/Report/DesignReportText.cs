@@ -57,7 +57,7 @@ namespace PellaZo.Report
 				else
 					return strText;
 			}
-			set {strText=value;}
+			set {base.Text=value;}
 		}
 		#endregion
 

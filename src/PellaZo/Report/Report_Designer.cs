@@ -277,7 +277,7 @@ namespace PellaZo.Report
 			}
 			set
 			{
-				strText = value;
+				base.Text = value;
 			}
 		}
 	}
