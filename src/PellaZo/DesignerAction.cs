@@ -458,6 +458,7 @@ namespace PellaZo
 						// the current object.
 						myDocument.Modified = false;
 						myDocument.SetCurrentObject(myDocument);
+						myDesignerForm.ResetPropertyList();
 						myDesignerForm.UpdateFormText();
 						myDesignerForm.RefreshView();
 						myDesignerForm.SetDesignerTab();

@@ -1020,6 +1020,7 @@ namespace PellaZo {
 				// FileName is cleared only after RefreshView, so UpdateFormText inside it still
 				// sees the old name. The title "新增文档" takes priority anyway.
 				myDesignDocument.FileName=null;
+				ResetPropertyList();
 				SetDesignerTab();
 
 				return true;

@@ -49,11 +49,25 @@ namespace ReportDesigner.Tests
 				Assert.Equal(0, doc.Items.Count);
 				Assert.Equal("新增文档 - 报表设计器", frm.Text);
 				Assert.False(doc.Modified);
+				PropertyList list = frm.Control.PropertyList;
+				Assert.Equal("未保存到文件", list.Items["filename"].DisplayValue);
 
-				// As DesignerOpenAction does once its file dialog returns.
-				DesignDocumentReader reader = doc.CreateReader();
-				reader.Document = doc;
-				Assert.True(reader.Load(file));
+				// The open dialog is answered once it is up: the file's name is typed and Open pressed.
+				EventHandler answer = null;
+				answer = delegate
+				{
+					Form dialog = Application.OpenForms[Application.OpenForms.Count - 1];
+					if (dialog == frm)
+						return;
+					Application.Idle -= answer;
+					foreach (Control c in dialog.Controls)
+						if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+							c.Text = file;
+					((Button)dialog.AcceptButton).PerformClick();
+				};
+				Application.Idle += answer;
+				frm.HandleCommand("open");
+				Assert.Equal(file, list.Items["filename"].DisplayValue);
 				DesignReportLabel back = (DesignReportLabel)doc.Items[0];
 				Assert.Equal("合计", back.Text);
 				Assert.Equal(new Rectangle(30, 40, 120, 40), back.Bounds);
