@@ -386,8 +386,7 @@ namespace TalvaRia {
 						Rectangle r = GetItemButtonBounds(x);
 						ControlPaint.DrawButton(g,r,ButtonState.Flat);
 					}
-					// Uses the scroll offset again although the graphics is already translated.
-					ControlPaint.DrawBorder3D(g,rect.Left,rect.Top+AutoScrollPosition.Y,rect.Width,rect.Height,Border3DStyle.RaisedInner);
+					ControlPaint.DrawBorder3D(g,rect.Left,rect.Top,rect.Width,rect.Height,Border3DStyle.RaisedInner);
 					Rectangle rt = GetValueBounds(x);
 					item.CustomDraw(g,rt);
 				}

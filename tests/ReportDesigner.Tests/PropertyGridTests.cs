@@ -145,6 +145,28 @@ namespace ReportDesigner.Tests
 			}
 		}
 
+		// Scrolled by part of a row, the grid draws each row's raised border (its light top line)
+		// where the row's caption and value are.
+		[Fact]
+		public void ScrolledGridDrawsEachRowBorderAtItsRow()
+		{
+			StartWithLabel();
+			try
+			{
+				list.AutoScrollPosition = new Point(0, list.ItemHeight + 7);
+				using (Bitmap bmp = new Bitmap(pnl.ClientSize.Width, pnl.ClientSize.Height))
+				{
+					pnl.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+					int top = list.ViewPointToClient(0, 2 * list.ItemHeight).Y;
+					Assert.Equal(SystemColors.ControlLightLight.ToArgb(), bmp.GetPixel(120, top).ToArgb());
+				}
+			}
+			finally
+			{
+				frm.Close();
+			}
+		}
+
 		[Fact]
 		public void NumberRowRefusesUnparsableText()
 		{
