@@ -1,6 +1,6 @@
+using System;
 using System.Text;
 using PellaZo.Report;
-using SelbeNix;
 using Xunit;
 
 namespace ReportDesigner.Tests
@@ -20,18 +20,17 @@ namespace ReportDesigner.Tests
 			Assert.Equal("报表 desc", back.Desc);
 		}
 
-		// Files written earlier must stay readable. The reader's cipher: key 0x7B, round step 13,
-		// which acts as 13 % 8 = 5: the whole buffer is rotated right by 5 bits (0x41 0x42 ->
-		// 0x12 0x0A), then each byte is XORed with 0x7B.
+		// Files written earlier must stay readable. These are the bytes of
+		// <reportdocument version="1.0"><desc>报表 desc</desc></reportdocument> in the file's cipher:
+		// the whole buffer rotated right by 5 bits (round step 13, as 13 % 8), then each byte
+		// XORed with 0x7B.
 		[Fact]
 		public void ReportFileCipherKeepsItsByteLayout()
 		{
-			byte[] bs = Encoding.ASCII.GetBytes("AB");
-			WeakXORCrypt xc = new WeakXORCrypt();
-			xc.Key = 0x7b;
-			xc.RoundStep = 0x0d;
-			xc.Encrypt(bs);
-			Assert.Equal(new byte[] { 0x69, 0x71 }, bs);
+			byte[] bs = Convert.FromBase64String("ipjoUPgA6NhYAGDQEFAI2njIUOjgMAAKkmryCvpqiphYUOBijE8uVD52OnhYUOBimgBYUOBiipoA6FD4AOjYWABg0BBQCNo=");
+			DesignReportDocument doc = new DesignReportDocument();
+			Assert.True(doc.CreateReader().Load(bs));
+			Assert.Equal("报表 desc", doc.Desc);
 		}
 	}
 }

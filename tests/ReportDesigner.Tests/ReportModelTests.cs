@@ -109,7 +109,7 @@ namespace ReportDesigner.Tests
 			Assert.Equal(new Rectangle(0, 0, 120, 24), copy.Bounds);
 			Assert.Same(panel, copy.Parent);
 			Assert.Same(doc, copy.OwnerDocument);
-			Clipboard.SetText("<xdesignclipboarddata/>");
+			Clipboard.SetText("plain text");
 			Assert.False(doc.CanPaste());
 		}
 
