@@ -3,7 +3,8 @@
      each model becomes a table group holding its tables; a column of the table's primary key is a
      key field, a column of any of its keys is indexed; a table takes the place of its diagram
      symbol, which DesignDBTableElement scales by rectzoom and turns Y downwards. The number of an
-     object's Id ("o12") is its sourceindex, which field links refer to once the structure is saved. -->
+     object's Id ("o12") is its sourceindex, which field links refer to; each join of a reference
+     becomes a field link from the child table's column to the parent table's. -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform"
 	xmlns:a="attribute" xmlns:c="collection" xmlns:o="object">
 	<xsl:key name="symbol" match="o:TableSymbol" use="c:Object/o:Table/@Ref"/>
@@ -16,6 +17,10 @@
 							<xsl:apply-templates select="c:Tables/o:Table"/>
 						</Items>
 					</tablegroup>
+				</xsl:for-each>
+				<xsl:for-each select="//o:Reference/c:Joins/o:ReferenceJoin">
+					<fieldlink sourceindex="{substring(@Id,2)}" id="{../../a:Code}" text="{../../a:Name}"
+						sourceindex1="{substring(c:Object2/o:Column/@Ref,2)}" sourceindex2="{substring(c:Object1/o:Column/@Ref,2)}"/>
 				</xsl:for-each>
 			</Items>
 		</dbstruct>

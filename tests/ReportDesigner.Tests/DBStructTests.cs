@@ -282,6 +282,10 @@ namespace ReportDesigner.Tests
 			Assert.True(name.Nullable && !name.PrimaryKey && !name.Indexed);
 			DesignDBFieldElement customerId = orders.GetField("customer_id");
 			Assert.True(customerId.Indexed && !customerId.PrimaryKey);
+			// The reference's join is a link from the child's column to the parent's.
+			DesignDBFieldLinkElement link = (DesignDBFieldLinkElement)doc.Items[1];
+			Assert.Same(customerId, link.Element1);
+			Assert.Same(id, link.Element2);
 			// Both symbols have the same top and orders lies to the right of customer.
 			Assert.Equal(customer.Top, orders.Top);
 			Assert.True(orders.Left > customer.Right);
@@ -294,19 +298,11 @@ namespace ReportDesigner.Tests
 			try
 			{
 				Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "sample.pdm"));
-				DesignDBFieldElement from = doc.GetField("orders.customer_id");
-				DesignDBFieldElement to = doc.GetField("customer.id");
-				DesignDBFieldLinkElement link = (DesignDBFieldLinkElement)Create(doc, "fieldlink", 0, 0);
-				link.P1 = new Point(from.AbsLeft + 5, from.AbsTop + 5);
-				link.P2 = new Point(to.AbsLeft + 5, to.AbsTop + 5);
-				link.InnerCallPositionChange();
 				doc.FileName = file;
 				frm.HandleCommand("save");
 				doc.Clear();
 				Open(file);
-				foreach (DesignElement e in doc.Items)
-					if (e is DesignDBFieldLinkElement)
-						link = (DesignDBFieldLinkElement)e;
+				DesignDBFieldLinkElement link = (DesignDBFieldLinkElement)doc.Items[1];
 				Assert.Same(doc.GetField("orders.customer_id"), link.Element1);
 				Assert.Same(doc.GetField("customer.id"), link.Element2);
 			}
