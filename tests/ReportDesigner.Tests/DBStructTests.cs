@@ -323,7 +323,8 @@ namespace ReportDesigner.Tests
 				conn.Open();
 				Execute(conn, "DROP SCHEMA IF EXISTS dbstruct_test CASCADE; CREATE SCHEMA dbstruct_test;"
 					+ " CREATE TABLE dbstruct_test.dbstruct_dept(id integer PRIMARY KEY, name varchar(30) NOT NULL UNIQUE);"
-					+ " CREATE TABLE dbstruct_test.dbstruct_emp(id integer PRIMARY KEY, dept_id integer, salary numeric(10,2), note text);");
+					+ " CREATE TABLE dbstruct_test.dbstruct_emp(id integer PRIMARY KEY, dept_id integer, salary numeric(10,2), note text);"
+					+ " COMMENT ON COLUMN dbstruct_test.dbstruct_emp.salary IS 'Monthly pay';");
 				try
 				{
 					// OpenConnection's order: a connection that is neither Oracle nor Jet reads as SQL Server does.
@@ -348,6 +349,7 @@ namespace ReportDesigner.Tests
 			Assert.True(id.PrimaryKey && id.Indexed && !id.Nullable);
 			Assert.Null(id.FWidth);
 			Assert.Equal("10,2", emp.GetField("salary").FWidth);
+			Assert.Equal("Monthly pay", emp.GetField("salary").Desc);
 			Assert.True(emp.GetField("note").Nullable);
 			// The read tables are sized to their rows and laid out side by side.
 			Assert.Equal(4 * 20, emp.ClientHeight);
