@@ -60,12 +60,16 @@ namespace PellaZo
 		}
 
 		/// <summary>
-		/// Replaces the structure with the tables of a database picked in the connection dialog.
+		/// Replaces the structure with the tables of a database picked in the connection dialog;
+		/// the read structure has no file yet, so Save asks where to save it.
 		/// </summary>
 		private void OpenConnection()
 		{
 			if(DesignDBDocument.OpenConnection((DesignDBDocument)myDesignDocument))
+			{
+				myDesignDocument.FileName=null;
 				RefreshView();
+			}
 		}
 
 		/// <summary>

@@ -356,6 +356,35 @@ namespace ReportDesigner.Tests
 			Assert.False(emp.Bounds.IntersectsWith(dept.Bounds));
 		}
 
+		[Fact]
+		public void DatabaseReadThroughTheConnectionDialogLeavesNoFileName()
+		{
+			doc.FileName = Path.Combine(Path.GetTempPath(), "s2.xml");
+			frm.UpdateFormText();
+			doc.ConnectionString = "Provider=Npgsql;" + Environment.GetEnvironmentVariable("REPORTDESIGNER_TEST_PG");
+			// The dialog shows the document's connection string; OK is pressed once it is up.
+			EventHandler ok = delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f is dlgOpenConnection)
+					{
+						((Button)f.AcceptButton).PerformClick();
+						break;
+					}
+			};
+			Application.Idle += ok;
+			try
+			{
+				frm.HandleCommand("openconnection");
+			}
+			finally
+			{
+				Application.Idle -= ok;
+			}
+			Assert.Null(doc.FileName);
+			Assert.DoesNotContain("s2.xml", frm.Text);
+		}
+
 		static void Execute(IDbConnection conn, string sql)
 		{
 			using (IDbCommand cmd = conn.CreateCommand())
