@@ -215,7 +215,7 @@ namespace DBStruct
 			AddDBType(SuppertDBTypeConst.SQLServer, "SQL Server", "Provider=SQLOLEDB;Data Source=(local);Initial Catalog=;User ID=sa;Password=");
 			AddDBType(SuppertDBTypeConst.Oracle, "Oracle", "Provider=OraOLEDB.Oracle;Data Source=;User ID=;Password=");
 			AddDBType(SuppertDBTypeConst.Jet40, "Access (Jet 4.0)", "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=");
-			AddDBType(SuppertDBTypeConst.PostgreSQL, "PostgreSQL", "Provider=Npgsql;Host=127.0.0.1;Port=5432;Database=;Username=;Password=");
+			AddDBType(SuppertDBTypeConst.PostgreSQL, "PostgreSQL", "Provider=Npgsql;Host=localhost;Port=5432;Database=;Username=;Password=");
 			txtConnectionString.Text = strConnectionString;
 		}
 
