@@ -282,6 +282,10 @@ namespace ReportDesigner.Tests
 			Assert.True(name.Nullable && !name.PrimaryKey && !name.Indexed);
 			DesignDBFieldElement customerId = orders.GetField("customer_id");
 			Assert.True(customerId.Indexed && !customerId.PrimaryKey);
+			// The reference's join is a link from the child's column to the parent's.
+			DesignDBFieldLinkElement link = (DesignDBFieldLinkElement)doc.Items[1];
+			Assert.Same(customerId, link.Element1);
+			Assert.Same(id, link.Element2);
 			// Both symbols have the same top and orders lies to the right of customer.
 			Assert.Equal(customer.Top, orders.Top);
 			Assert.True(orders.Left > customer.Right);
@@ -294,19 +298,11 @@ namespace ReportDesigner.Tests
 			try
 			{
 				Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "sample.pdm"));
-				DesignDBFieldElement from = doc.GetField("orders.customer_id");
-				DesignDBFieldElement to = doc.GetField("customer.id");
-				DesignDBFieldLinkElement link = (DesignDBFieldLinkElement)Create(doc, "fieldlink", 0, 0);
-				link.P1 = new Point(from.AbsLeft + 5, from.AbsTop + 5);
-				link.P2 = new Point(to.AbsLeft + 5, to.AbsTop + 5);
-				link.InnerCallPositionChange();
 				doc.FileName = file;
 				frm.HandleCommand("save");
 				doc.Clear();
 				Open(file);
-				foreach (DesignElement e in doc.Items)
-					if (e is DesignDBFieldLinkElement)
-						link = (DesignDBFieldLinkElement)e;
+				DesignDBFieldLinkElement link = (DesignDBFieldLinkElement)doc.Items[1];
 				Assert.Same(doc.GetField("orders.customer_id"), link.Element1);
 				Assert.Same(doc.GetField("customer.id"), link.Element2);
 			}
@@ -327,7 +323,8 @@ namespace ReportDesigner.Tests
 				conn.Open();
 				Execute(conn, "DROP SCHEMA IF EXISTS dbstruct_test CASCADE; CREATE SCHEMA dbstruct_test;"
 					+ " CREATE TABLE dbstruct_test.dbstruct_dept(id integer PRIMARY KEY, name varchar(30) NOT NULL UNIQUE);"
-					+ " CREATE TABLE dbstruct_test.dbstruct_emp(id integer PRIMARY KEY, dept_id integer, salary numeric(10,2), note text);");
+					+ " CREATE TABLE dbstruct_test.dbstruct_emp(id integer PRIMARY KEY, dept_id integer, salary numeric(10,2), note text);"
+					+ " COMMENT ON COLUMN dbstruct_test.dbstruct_emp.salary IS 'Monthly pay';");
 				try
 				{
 					// OpenConnection's order: a connection that is neither Oracle nor Jet reads as SQL Server does.
@@ -352,10 +349,40 @@ namespace ReportDesigner.Tests
 			Assert.True(id.PrimaryKey && id.Indexed && !id.Nullable);
 			Assert.Null(id.FWidth);
 			Assert.Equal("10,2", emp.GetField("salary").FWidth);
+			Assert.Equal("Monthly pay", emp.GetField("salary").Desc);
 			Assert.True(emp.GetField("note").Nullable);
 			// The read tables are sized to their rows and laid out side by side.
 			Assert.Equal(4 * 20, emp.ClientHeight);
 			Assert.False(emp.Bounds.IntersectsWith(dept.Bounds));
+		}
+
+		[Fact]
+		public void DatabaseReadThroughTheConnectionDialogLeavesNoFileName()
+		{
+			doc.FileName = Path.Combine(Path.GetTempPath(), "s2.xml");
+			frm.UpdateFormText();
+			doc.ConnectionString = "Provider=Npgsql;" + Environment.GetEnvironmentVariable("REPORTDESIGNER_TEST_PG");
+			// The dialog shows the document's connection string; OK is pressed once it is up.
+			EventHandler ok = delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f is dlgOpenConnection)
+					{
+						((Button)f.AcceptButton).PerformClick();
+						break;
+					}
+			};
+			Application.Idle += ok;
+			try
+			{
+				frm.HandleCommand("openconnection");
+			}
+			finally
+			{
+				Application.Idle -= ok;
+			}
+			Assert.Null(doc.FileName);
+			Assert.DoesNotContain("s2.xml", frm.Text);
 		}
 
 		static void Execute(IDbConnection conn, string sql)
