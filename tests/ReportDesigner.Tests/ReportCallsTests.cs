@@ -38,14 +38,6 @@ namespace ReportDesigner.Tests
 			return l;
 		}
 
-		// Lays a document out as a bound control's load does (DesignDocument.FromXML).
-		static void Layout(DesignReportDocument doc)
-		{
-			using (Bitmap bmp = new Bitmap(1, 1))
-			using (Graphics g = Graphics.FromImage(bmp))
-				doc.RefreshSize(g);
-		}
-
 		static SqliteConnection OpenDb()
 		{
 			SqliteConnection conn = new SqliteConnection("Data Source=:memory:");
@@ -81,7 +73,6 @@ namespace ReportDesigner.Tests
 			DesignReportText text = (DesignReportText)Add(doc, "reporttext", 0, 1700, 300, 300);
 			text.Text = "a\nb\nc\nd\ne\nf\ng\nh\ni\nj\nk\nl";
 			Label(doc, "new page", 0, 2000).NewPage = true;
-			Layout(doc);
 			doc.Height = 2400;
 			doc.HeadHeight = 50;
 			doc.TailHeight = 30;
@@ -153,7 +144,6 @@ namespace ReportDesigner.Tests
 			DesignReportPanel tail = (DesignReportPanel)Add(design, "reportpanel", 0, 2040, 100, 30);
 			tail.Border.BackColor = Color.Blue;
 			DesignReportDocument doc = (DesignReportDocument)design.CreateRuntimeDocument();
-			Layout(doc);
 
 			ReportImageHtmlBuilder builder = new ReportImageHtmlBuilder();
 			builder.Document = doc;
@@ -295,7 +285,7 @@ namespace ReportDesigner.Tests
 				Label(panel, "[n]=[t]", 0, 0);
 
 				DesignReportDocument doc = (DesignReportDocument)design.CreateRuntimeDocument();
-				Layout(doc);
+				new ReportHtmlBuilder().Document = doc;
 				Assert.Same(conn, doc.DBConnection);
 				Assert.Equal("Kind a", Text(doc.AllElements["title"]));
 				DesignReportTable rt = (DesignReportTable)doc.AllElements.GetElementsByType(typeof(DesignReportTable), false)[0];

@@ -487,6 +487,7 @@ namespace PellaZo.Report
 			{
 				using(Graphics g = dc.CreateGraphics())
 				{
+					RefreshSize(g);
 					RefreshPages(g);
 				}
 			}

@@ -40,8 +40,8 @@ namespace PellaZo.Report
 		}
 
 		/// <summary>
-		/// The report to write. A report that has not been paged yet is paged here, so the page
-		/// based builders can use its pages.
+		/// The report to write. A report that has not been paged yet is laid out and paged here,
+		/// so the page based builders can use its pages.
 		/// </summary>
 		public DesignReportDocument Document
 		{
