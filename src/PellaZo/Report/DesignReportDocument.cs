@@ -723,7 +723,7 @@ namespace PellaZo.Report
 
 		#endregion
 
-		internal virtual DesignElement CreateRuntimeDocument()
+		public virtual DesignElement CreateRuntimeDocument()
 		{
 			XmlDocument mXsl = CreateRuntimeXSLTDocument();
 			XmlDocument xd = new XmlDocument();
