@@ -6,6 +6,7 @@ using System.Data;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml;
 using TalneRia;
@@ -13,10 +14,10 @@ using TalneRia;
 namespace ZaldeRex.Stubs
 {
 	/// <summary>
-	/// Serves http://localhost:port/: each POST holds &lt;command&gt;&lt;sql/&gt;&lt;parameter/&gt;...&lt;/command&gt;,
-	/// runs on the open connection given, and is answered with the rows written by
-	/// XMLDataOutputer under &lt;result recordsaffected="n"&gt;, or &lt;error&gt;message&lt;/error&gt;.
-	/// Requests are served one at a time.
+	/// Serves http://localhost:port/: each POST holds &lt;command&gt;&lt;sql/&gt;&lt;parameter/&gt;...&lt;/command&gt;
+	/// (a byte[] value in Base64, marked base64="1"), runs on the open connection given, and is
+	/// answered with the rows written by XMLDataOutputer under &lt;result recordsaffected="n"&gt;,
+	/// or &lt;error&gt;message&lt;/error&gt;. Requests are served one at a time.
 	/// </summary>
 	public class XMLHttpServer
 	{
@@ -92,15 +93,32 @@ namespace ZaldeRex.Stubs
 			{
 				XmlNode sql = command.SelectSingleNode("sql");
 				cmd.CommandText = sql == null ? "" : sql.InnerText;
+				// Npgsql takes no '?': each one outside quotes becomes @p0, @p1 ... and its
+				// parameter is named so and sent untyped, as DataSourceDocument does for Npgsql.
+				bool named = cmd is Npgsql.NpgsqlCommand;
+				if (named)
+				{
+					string[] parts = cmd.CommandText.Split('\'');
+					int n = 0;
+					for (int i = 0; i < parts.Length; i += 2)
+						parts[i] = Regex.Replace(parts[i], @"\?", m => "@p" + n++);
+					cmd.CommandText = string.Join("'", parts);
+				}
 				foreach (XmlElement item in command.SelectNodes("parameter"))
 				{
 					IDbDataParameter p = cmd.CreateParameter();
 					if (item.HasAttribute("name"))
 						p.ParameterName = item.GetAttribute("name");
+					else if (named)
+						p.ParameterName = "p" + cmd.Parameters.Count;
 					if (item.GetAttribute("null") == "1")
 						p.Value = DBNull.Value;
+					else if (item.GetAttribute("base64") == "1")
+						p.Value = Convert.FromBase64String(item.InnerText);
 					else
 						p.Value = item.InnerText;
+					if (named && p.Value is string)
+						((Npgsql.NpgsqlParameter)p).NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Unknown;
 					cmd.Parameters.Add(p);
 				}
 				IDataReader reader = cmd.ExecuteReader();

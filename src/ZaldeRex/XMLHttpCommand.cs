@@ -48,7 +48,10 @@ namespace ZaldeRex
 				if (p.Value == null || p.Value is DBNull)
 					writer.WriteAttributeString("null", "1");
 				else if (p.Value is byte[])
+				{
+					writer.WriteAttributeString("base64", "1");
 					writer.WriteString(Convert.ToBase64String((byte[])p.Value));
+				}
 				else
 					writer.WriteString(Convert.ToString(p.Value, CultureInfo.InvariantCulture));
 				writer.WriteEndElement();

@@ -235,6 +235,50 @@ namespace ReportDesigner.Tests
 			}
 		}
 
+		// The stand-in on PostgreSQL runs what the client sends: '?' markers outside quotes and
+		// byte[] values sent as Base64.
+		[Fact]
+		public void XMLHttpServerOnPostgreSQLTakesMarkersAndBytes()
+		{
+			string cs = Environment.GetEnvironmentVariable("REPORTDESIGNER_TEST_PG");
+			if (cs == null)
+				return;
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			using (IDbConnection db = ConnectionHelper.CreateConnection("Provider=PostgreSQL;" + cs))
+			{
+				db.Open();
+				ZaldeRex.Stubs.XMLHttpServer server = new ZaldeRex.Stubs.XMLHttpServer(db, port);
+				server.Start();
+				try
+				{
+					IDbConnection conn = ConnectionHelper.CreateConnection("Provider=XMLHttpConnection;URL=http://localhost:" + port + "/");
+					conn.Open();
+					using (IDbCommand cmd = conn.CreateCommand())
+					{
+						cmd.CommandText = "select n, '?' as q, octet_length( ? ) as b from generate_series(1,3) n where n >= ? order by n";
+						foreach (object v in new object[] { new byte[] { 1, 2, 3, 4 }, "2" })
+						{
+							IDbDataParameter p = cmd.CreateParameter();
+							p.Value = v;
+							cmd.Parameters.Add(p);
+						}
+						using (IDataReader r = cmd.ExecuteReader())
+						{
+							Assert.True(r.Read());
+							Assert.Equal("2 ? 4", r[0] + " " + r[1] + " " + r[2]);
+						}
+					}
+				}
+				finally
+				{
+					server.Stop();
+				}
+			}
+		}
+
 		static string Join(XmlDocument xd, string xpath)
 		{
 			string s = null;
