@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -126,6 +127,26 @@ namespace ReportDesigner.Tests
 			}
 		}
 
+		/// <summary>
+		/// Near-black pixels the design view draws over an element (zoom 1, not scrolled).
+		/// </summary>
+		static int Ink(DesignDocument doc, DesignElement e)
+		{
+			Control view = doc.BindControl;
+			using (Bitmap bmp = new Bitmap(view.Width, view.Height))
+			{
+				view.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+				Rectangle r = e.AbsBounds;
+				r.Offset(doc.ClientLeft, doc.ClientTop);
+				int ink = 0;
+				for (int x = r.Left; x < r.Right; x++)
+					for (int y = r.Top; y < r.Bottom; y++)
+						if (bmp.GetPixel(x, y).GetBrightness() < 0.4)
+							ink++;
+				return ink;
+			}
+		}
+
 		// A text set by a script is drawn at once, for a label and for a text element.
 		[Fact]
 		public void TextSetByAScriptIsRepainted()
@@ -142,10 +163,13 @@ namespace ReportDesigner.Tests
 				Compile(frm, "Sub SetText(id, args)\r\ndocument.GetElementById(id).Text = \"ScriptLabel\"\r\nEnd Sub\r\n");
 				foreach (string id in new string[] { "l", "t" })
 				{
+					DesignElement e = doc.GetElementById(id);
+					int before = Ink(doc, e);
 					paints = 0;
 					doc.ExecuteScriptMethod("SetText", id, null);
-					Assert.Equal("ScriptLabel", ((DesignTextElement)doc.GetElementById(id)).Text);
 					Assert.True(paints > 0, id);
+					// Ten letters more than the one before.
+					Assert.True(Ink(doc, e) > before + 50, id + ": " + before + " -> " + Ink(doc, e));
 				}
 			}
 		}

@@ -57,7 +57,14 @@ namespace PellaZo.Report
 				else
 					return strText;
 			}
-			set {base.Text=value;}
+			set
+			{
+				base.Text=value;
+				// The text is drawn from its laid-out lines: a running script's text is laid out
+				// again before the repaint.
+				if (myOwnerDocument.RunningScript)
+					RefreshSize();
+			}
 		}
 		#endregion
 
