@@ -287,9 +287,9 @@ namespace DBStruct
 			if(FType != null)
 			{
 				string strType = FType.ToUpper().Trim();
-				// NUMERIC and FLOAT count as integer here. NUMERIC also counts as float below, so
+				// NUMERIC counts as integer here. NUMERIC also counts as float below, so
 				// these categories can overlap.
-				if(strType.IndexOf("NUMBER") >= 0 || strType.IndexOf("INT") >= 0 || strType.IndexOf("NUMERIC") >= 0 || strType.IndexOf("FLOAT") >= 0)
+				if(strType.IndexOf("NUMBER") >= 0 || strType.IndexOf("INT") >= 0 || strType.IndexOf("NUMERIC") >= 0)
 					return true;
 				else
 					return false;
@@ -303,7 +303,7 @@ namespace DBStruct
 			if(FType != null)
 			{
 				string strType = FType.ToUpper().Trim();
-				if(strType.IndexOf("NUMERIC") >= 0 || strType.IndexOf("REAL") >= 0 || strType.IndexOf("MONEY") >= 0 || strType.IndexOf("DECIMAL") >= 0)
+				if(strType.IndexOf("NUMERIC") >= 0 || strType.IndexOf("REAL") >= 0 || strType.IndexOf("MONEY") >= 0 || strType.IndexOf("DECIMAL") >= 0 || strType.IndexOf("FLOAT") >= 0)
 					return true;
 				else
 					return false;
