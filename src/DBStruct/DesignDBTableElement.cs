@@ -146,6 +146,7 @@ namespace DBStruct
 			Saver.SetString("remark",Remark);
 			Saver.SetString("desc",Desc);
 			Saver.SetString("tname",TName);
+			Saver.SetString("keyfield",KeyField);
 			Saver.SetColor("captioncolor",intCaptionColor,DefaultCaptionColor);
 			Saver.SetColor("captionbackcolor",intCaptionBackColor,DefaultCaptionBackColor);
 			Saver.SetColor("backcolor",myBorder.BackColor,DefaultBackColor);
