@@ -133,9 +133,13 @@ namespace DataSourceDom
 						// for each, so the result is not null.
 						TypeCodeElement element = myOwnerDocument.CreateTypeElement(word);
 						AppendChild(element);
+						element.Prefix.AddRange(Prefix);
 
 						element.Parse(myParser);
+						if (!myParser.EOF && myParser.Peek == '}')
+							myParser.MoveNext();
 					}
+					Prefix.Clear();
 				}
 			}
 		}
@@ -187,6 +191,7 @@ namespace DataSourceDom
 				{
 					if (myParser.Peek == '}')
 						return;
+					myParser.MoveNext();
 				}
 			}
 		}
@@ -214,6 +219,8 @@ namespace DataSourceDom
 						AppendChild(element);
 						element.Parse(myParser);
 					}
+					else
+						myParser.MoveNext();
 				}
 			}
 		}
