@@ -227,7 +227,7 @@ namespace DataSourceDom
                             xpath.Append("../../");
                         else
                         {
-                            if (!bolFirst)
+                            if (!bolFirst && !xpath.ToString().EndsWith("/"))
                                 xpath.Append("/" + strRecordElementName + "/");
 
                             xpath.Append(s1);
