@@ -1028,7 +1028,7 @@ namespace DataSourceDom
             foreach (char item in vName)
             {
                 vchr = item;
-                if (System.Xml.XmlReader.IsName(vchr.ToString()))
+                if (System.Xml.XmlReader.IsName(vs.Length == 0 ? vchr.ToString() : "_" + vchr.ToString()))
                     vs.Append(vchr);
                 else
                     vs.Append("_");
