@@ -58,6 +58,7 @@ namespace JalroRia
 			// Set here directly because ResetSelectedIndex returns early while BindControl is
 			// still running.
 			myColors.LastItem.ColorValue = intColor;
+			myComboBox.SelectedIndex = myColors.IndexOf(intColor);
 			ResetSelectedIndex();
 		}
 
