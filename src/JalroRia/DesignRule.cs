@@ -414,7 +414,7 @@ namespace JalroRia
 									} else {
 										r.X = myBounds.Left; r.Y = v; r.Height =(int) (myBounds.Width * 0.6); r.Width = PositionToView(fv + fLargeStep) - v - 1;
 									}	
-									if (r.IntersectsWith(ClipRect)) if (bolHorzontal)
+									if (r.IntersectsWith(myClipRect)) if (bolHorzontal)
 											Graphics.DrawString(t, myFont, b2, r, sf);
 									else {
 										// With Append, the rotation is applied before the
