@@ -65,6 +65,9 @@ namespace JalroRia
 			}
 			set
 			{
+				if (this.myScrollControl is BorderUserControl)
+					((BorderUserControl)this.myScrollControl).Scroll -= new EventHandler(InnerOnScroll);
+
 				base.BindControl = value;
 
 				this.myScrollControl = value;
