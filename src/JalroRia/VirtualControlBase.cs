@@ -195,8 +195,8 @@ namespace JalroRia
 			// bound control is needed. Width or Height of zero makes the Bitmap constructor throw.
 			Bitmap bmp=new Bitmap(bounds.Width,bounds.Height);
 			using(Graphics g=Graphics.FromImage(bmp)){
-				// Applies the bounds' top-left as the drawing offset before HandlePaint.
-				g.TranslateTransform(bounds.Left,bounds.Top);
+				// Moves the bounds' top-left to the bitmap origin before HandlePaint.
+				g.TranslateTransform(-bounds.Left,-bounds.Top);
 				this.HandlePaint(g,bounds);
 			}
 			return bmp;
