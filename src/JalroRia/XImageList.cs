@@ -181,7 +181,9 @@ namespace JalroRia
 		{
 			if(myStream!=null)
 			{
-				Image img=Image.FromStream(myStream);//转换Stream对象为Image对象
+				Image src=Image.FromStream(myStream);//转换Stream对象为Image对象
+				Image img=new Bitmap(src);
+				src.Dispose();
 				// Transparency is applied only to bitmaps and only when a colour other than
 				// Color.Transparent was set, so the default leaves pixels untouched.
 				if(img is Bitmap && intTransparentColor!=Color.Transparent)//如果是位图，则置透明色
