@@ -71,6 +71,7 @@ namespace JalroRia
 		{
 			XToolButtonCollection vBar=new XToolButtonCollection();
 			vBar.BarHeight=height;
+			vBar.OwnerToolbar=this;
 			myBars.Add(vBar);
 			return vBar;
 		}
