@@ -278,8 +278,8 @@ namespace PellaZo
 				Windows32.User32.ScrollWindow(ctlDesign.Handle.ToInt32(),p.X-ScrollPos.X,p.Y-ScrollPos.Y,0,0);
 				ScrollPos=p;
 				ctlDesign.Update();
-				myHRule.Left=-myHScroll.Value;
-				myVRule.Top=-myVScroll.Value;
+				myHRule.Left=p.X;
+				myVRule.Top=p.Y;
 				myHRule.Width=picHRule.Width-myHRule.Left;
 				myVRule.Height=picVRule.Height-myVRule.Top;
 				this.picHRule.Refresh();
