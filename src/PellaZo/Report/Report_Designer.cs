@@ -45,11 +45,9 @@ namespace PellaZo.Report
 			{
 				if (myDesignImage == null)
 				{
-					using (Stream imageStream = this.GetType().Assembly.GetManifestResourceStream("PellaZo.image.image.bmp"))
-					{
-						myDesignImage = Image.FromStream(imageStream);
-						imageStream.Close();
-					}
+					// The stream stays open for the lifetime of the image, as GDI+ requires.
+					Stream imageStream = this.GetType().Assembly.GetManifestResourceStream("PellaZo.image.image.bmp");
+					myDesignImage = Image.FromStream(imageStream);
 				}
 				return myDesignImage;
 			}
@@ -103,11 +101,9 @@ namespace PellaZo.Report
 			this.myImage		= null;
 			if ((bsImage != null) && (bsImage.Length > 0))
 			{
-				using (MemoryStream stream = new MemoryStream(bsImage))
-				{
-					this.myImage	= Image.FromStream(stream);
-					stream.Close();
-				}
+				// The stream stays open for the lifetime of the image, as GDI+ requires.
+				MemoryStream stream = new MemoryStream(bsImage);
+				this.myImage	= Image.FromStream(stream);
 			}
 			return true;
 		}
@@ -1087,7 +1083,7 @@ namespace PellaZo.Report
 					}
 
 					//最后一行（第一列）还放不下？
-					if (!b && myItems.Count > 1)
+					if (!b && myItems.Count > 0)
 					{
 						DesignReportTableRow	row = (DesignReportTableRow) myItems.LastElement;
 						if (row.RowTop + row.Height + rect.Top > info.Pos)
