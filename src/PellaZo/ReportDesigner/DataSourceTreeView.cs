@@ -132,15 +132,22 @@ namespace PellaZo.ReportDesigner
 		}
 
 		/// <summary>
-		/// Searches only below the first top-level node. When variables are listed they come first,
-		/// so Nodes[0] is then a variable node and the data source tree is not searched; an empty
-		/// tree throws.
+		/// Searches every top-level node and its descendants, so the variable nodes listed first
+		/// do not hide the data source tree; an empty tree yields null.
 		/// </summary>
 		public TreeNode GetNode( DataSourceElement element)
 		{
 			if (element == null)
 				return null;
-			return GetSubNode(this.Nodes[0],element);
+			foreach (TreeNode n in this.Nodes)
+			{
+				if (n.Tag == element)
+					return n;
+				TreeNode subnode = GetSubNode(n,element);
+				if (subnode!=null)
+					return subnode;
+			}
+			return null;
 		}
 
 		protected TreeNode GetSubNode(TreeNode RootNode,DataSourceElement element)
@@ -273,7 +280,7 @@ namespace PellaZo.ReportDesigner
 				// Drag coordinates arrive in screen space; GetNodeAt needs client coordinates.
 				p = this.PointToClient(p);
 				TreeNode node =this.GetNodeAt(p) ;
-				if (node!=null)
+				if (node!=null && node.Tag is DataSourceElement)
 				{
 					// Repaints only when the hovered node changes, restoring the previous node's
 					// system colors.
@@ -363,8 +370,8 @@ namespace PellaZo.ReportDesigner
 				DataSourceElement child;
 				TreeNode subnode;
 				string strName;
-				// The target node must carry a DataSourceElement; dropping on a variable node
-				// makes item null and Add throws.
+				// The target node must carry a DataSourceElement; CanDragDrop rejects variable
+				// nodes, so item is not null here.
 				DataSourceElement item = node.Tag as DataSourceElement;
 				DesignElement ele = dragevent.Data.GetData(dragevent.Data.GetFormats()[0]) as DesignElement;
 				if ( ele is DesignDBFieldElement)
