@@ -66,7 +66,14 @@ namespace SelbeNix
         }
         public override void Write(byte[] buffer, int offset, int count) 
         {
-            if (myEncrypter != null) myEncrypter.Encrypt(buffer, offset, count);
+            if (myEncrypter != null)
+            {
+                byte[] copy = new byte[offset + count];
+                System.Array.Copy(buffer, offset, copy, offset, count);
+                myEncrypter.Encrypt(copy, offset, count);
+                myBaseStream.Write(copy, offset, count);
+                return;
+            }
             myBaseStream.Write(buffer, offset, count);
         }
         public override void WriteByte(byte Value) 
