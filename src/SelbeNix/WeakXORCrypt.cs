@@ -25,7 +25,7 @@ namespace SelbeNix
 		public WeakXORCrypt(byte vKey,int vRoundStep)
 		{
 			bsKey = vKey;
-			intRoundStep = vRoundStep ;
+			intRoundStep = (vRoundStep % 8);
 		}
 
 		public int RoundStep
