@@ -59,9 +59,9 @@ namespace TalneRia
 		public static Delegate CreateDelegate(MethodInfo method, object obj)
 		{
 			if(method==null) return(null);
-			// Returns null for a null method, for a method without parameters, or when
+			// Returns null for a null method, for a method with parameters, or when
 			// GetDelegateType does not map the return type.
-			if(method.GetParameters().Length==0) return(null);
+			if(method.GetParameters().Length!=0) return(null);
 			Delegate dlg=null;
 			Type DelegateType=GetDelegateType(method.ReturnType);
 			if(DelegateType==null) return(null);
