@@ -84,6 +84,13 @@ namespace TalneRia
 				if(ExpressItem.IsOperator(c))
 				{
 					mypeek=(ExpressItem)myStack.Peek();
+					// After ')', an operator that ranks below a pending item folds that item first.
+					if(mypeek.Pending && mypeek.CompareOperator(c)<0)
+					{
+						myi=(ExpressItem)myStack.Pop();
+						mypeek=(ExpressItem)myStack.Peek();
+						mypeek.AddValue(myi.dblValue);
+					}
 					mypeek.Operator=c;
 					myReader.ReadChar();
 				}
@@ -97,6 +104,13 @@ namespace TalneRia
 					// A ')' with no open frame is skipped.
 					if(myStack.Count>1)
 					{
+						// Pending items above the bracket frame are folded into it first.
+						while(myStack.Count>2 && ((ExpressItem)myStack.Peek()).Pending)
+						{
+							myi=(ExpressItem)myStack.Pop();
+							mypeek=(ExpressItem)myStack.Peek();
+							mypeek.AddValue(myi.dblValue);
+						}
 						myi=(ExpressItem)myStack.Pop();
 						mypeek=(ExpressItem)myStack.Peek();
 						mypeek.AddValue(myi.dblValue);
@@ -127,10 +141,10 @@ namespace TalneRia
 					}
 					else
 					{
-						// The next operator ranks lower, so the value is folded in, then the top
-						// item is folded into the one beneath it, once.
+						// The next operator ranks lower, so the value is folded in, then a pending
+						// top item is folded into the one beneath it, once; a bracket frame stays.
 						mypeek.AddValue(dblValue);
-						if(myStack.Count>1)
+						if(myStack.Count>1 && mypeek.Pending)
 						{
 							myi=(ExpressItem)myStack.Pop();
 							mypeek=(ExpressItem)myStack.Peek();
@@ -157,6 +171,7 @@ namespace TalneRia
 		{
 			public double dblValue=0;
 			public char Operator='\0';
+			public bool Pending=false;
 
 			public ExpressItem()
 			{
@@ -166,6 +181,7 @@ namespace TalneRia
 			{
 				dblValue=vValue;
 				Operator=vOperator;
+				Pending=true;
 			}
 
 			public int CompareOperator(char vChar)
