@@ -502,11 +502,32 @@ namespace TalneRia
 				}
 			}
 			
+			//从内容类型中取得字符集编码
+			private System.Text.Encoding GetCharsetEncoding()
+			{
+				if ( strContentType != null )
+				{
+					int index = strContentType.IndexOf( "charset=" , StringComparison.OrdinalIgnoreCase ) ;
+					if ( index >= 0 )
+					{
+						string strCharset = strContentType.Substring( index + 8 ).Split( ';' )[0].Trim().Trim( '"' ) ;
+						try
+						{
+							return System.Text.Encoding.GetEncoding( strCharset ) ;
+						}
+						catch( ArgumentException )
+						{
+						}
+					}
+				}
+				return System.Text.Encoding.Default ;
+			}
+
 			public override string ToString()
 			{
-				System.Text.Encoding myEncoding = System.Text.Encoding.GetEncoding( strContentEncoding );
+				System.Text.Encoding myEncoding = GetCharsetEncoding();
 
-				string str1 = myEncoding.GetString( bsBuffer );
+				string str1 = myEncoding.GetString( bsBuffer , 0 , intCount );
 				return str1 ;
 			}
 
