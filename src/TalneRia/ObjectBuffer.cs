@@ -134,11 +134,14 @@ namespace TalneRia
         {
             get
             {
-                // Reads take no lock and do not move the item to the front. Only Add refreshes its
+                // Reads do not move the item to the front. Only Add refreshes its
                 // position.
-                ValueItem item = GetItem(vKey);
-                if (item == null) return null;
-                return item.Value;
+                lock (this)
+                {
+                    ValueItem item = GetItem(vKey);
+                    if (item == null) return null;
+                    return item.Value;
+                }
             }
         }
 
@@ -279,11 +282,14 @@ namespace TalneRia
         {
             get
             {
-                ValueItem item = GetItem(vKey);
-                if (item == null) return null;
-                // The cast throws InvalidCastException if a value that is not an XmlDocument was
-                // stored through the base Add(string, object).
-                return (XmlDocument)item.Value;
+                lock (this)
+                {
+                    ValueItem item = GetItem(vKey);
+                    if (item == null) return null;
+                    // The cast throws InvalidCastException if a value that is not an XmlDocument was
+                    // stored through the base Add(string, object).
+                    return (XmlDocument)item.Value;
+                }
             }
         }
 
