@@ -55,7 +55,7 @@ namespace TalneRia
 		protected virtual void InnerWrite(byte[] bs)
 		{
 			if(bs==null || bs.Length==0)return;
-			if(myEncrypter!=null)myEncrypter.Encrypt(bs);
+			if(myEncrypter!=null){bs=(byte[])bs.Clone();myEncrypter.Encrypt(bs);}
 			this.myStream.Write(bs,0,bs.Length);
 		}
 
