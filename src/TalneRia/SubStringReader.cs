@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 
 namespace TalneRia
 {	
@@ -60,7 +61,7 @@ namespace TalneRia
 		}
 
 		/// <summary>
-		/// 从当前位置读取一个浮点数，直到遇到非数字，非'.'为止
+		/// 从当前位置读取一个浮点数，直到遇到非数字，或非'.'，或第二个'.'为止
 		/// </summary>
 		/// <returns>浮点数</returns>
 		public double ReadDouble()
@@ -69,7 +70,7 @@ namespace TalneRia
 			while(intPosition < intLen)
 			{
 				char c = strText[intPosition];
-				if(char.IsNumber(c) || c=='.')
+				if(char.IsNumber(c) || (c=='.' && str.ToString().IndexOf('.') < 0))
 				{
 					str.Append(c);
 					intPosition ++;
@@ -81,7 +82,7 @@ namespace TalneRia
 			}
 			// NaN when no digit or dot is at the current position; the position is then unchanged.
 			if(str.Length > 0)
-				return Convert.ToDouble(str.ToString());
+				return Convert.ToDouble(str.ToString(), CultureInfo.InvariantCulture);
 			else
 				return double.NaN;
 		}
