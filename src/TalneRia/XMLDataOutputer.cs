@@ -453,6 +453,10 @@ namespace TalneRia
 					// 生成结点数
 					vOutputer.XMLDoc = (XmlDocument) vOutputer.Obj;
 					vOutputer.RecordElement = vOutputer.XMLDoc.CreateElement(strRecordName);
+					// An empty document first gets a root, so the records stay siblings.
+					if (vOutputer.XMLDoc.DocumentElement == null)
+						vOutputer.XMLDoc.AppendChild(vOutputer.XMLDoc.CreateElement("root"));
+					vOutputer.XMLDoc.DocumentElement.AppendChild(vOutputer.RecordElement);
 					vOutputer.XMLWriter = null;
 				}
 				else if (vOutputer.Obj is XmlElement)
