@@ -23,7 +23,11 @@ namespace TalvaRia
         protected void InnerSetValue(string vName, object vValue)
         {
             ColumnInfo info = this[vName];
-            if (info == null) info = Add(vName, vValue.GetType());
+            if (info == null)
+            {
+                if (vValue == null) return;
+                info = Add(vName, vValue.GetType());
+            }
             else if (!info.CheckValueType(vValue)) throw new System.FormatException("数据类型错误,应当为 " + info.DataType.ToString());
             info.Value = vValue;
         }
