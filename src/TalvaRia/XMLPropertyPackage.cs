@@ -186,7 +186,7 @@ namespace TalvaRia
 		}
 		public void SetEnum(string vName, Enum vValue, Enum DefaultValue)
 		{
-            if (!bolCompressSave || !vValue.Equals(DefaultValue)) SetString(vName, Enum.GetName(vValue.GetType(), vValue));
+            if (!bolCompressSave || !vValue.Equals(DefaultValue)) SetString(vName, StringConvertHelper.ToString(vValue));
 		}
 		public void SetDecimal(string vName, decimal vValue, decimal DefaultValue)
 		{
@@ -232,7 +232,7 @@ namespace TalvaRia
 				System.Xml.XmlElement el = GetChildElement(vName,true);
 				el.RemoveAll();
 				
-				if (vValue.IndexOf('<') >= 0 || vValue.IndexOf('>') >= 0) el.AppendChild(myElement.OwnerDocument.CreateCDataSection(vValue));
+				if (vValue != null && (vValue.IndexOf('<') >= 0 || vValue.IndexOf('>') >= 0)) el.AppendChild(myElement.OwnerDocument.CreateCDataSection(vValue));
                 else el.AppendChild(myElement.OwnerDocument.CreateTextNode(vValue));
 			}
 		}
