@@ -830,13 +830,13 @@ namespace ZenviVio
 					myBounds.Location = value.Location ;
 					OnLocationChange();
 					// The size is clamped after the move has been reported. Resize runs only when
-					// clamping altered the requested size, and it sees the unclamped size still in
+					// clamping altered the requested size, and it sees the clamped size already in
 					// myBounds.
 					Size mySize = FixSize( value.Size );
 					if( mySize.Width != myBounds.Width || mySize.Height != myBounds.Height )
 					{
-						Resize();
 						this.myBounds.Size = mySize ;
+						Resize();
 					}
 					this.UIPropertyChange();
 				}
@@ -1086,12 +1086,11 @@ namespace ZenviVio
 		/// </summary>
 		public virtual bool RefreshSize()
 		{
-			// g.Dispose runs even when g is null, so a null Graphics throws there rather than
-			// being skipped.
+			// A null Graphics skips the refresh and returns false.
 			Graphics g = myOwnerDocument.CreateGraphics();
 			bool result = false ;
 			if( g != null ) result = this.RefreshSize( g );
-			g.Dispose();
+			if( g != null ) g.Dispose();
 			return result ;
 		}
 		/// <summary>
