@@ -109,9 +109,12 @@ namespace ZenviVio {
                 // as a file path.
                 if (strTemp.StartsWith("http://") || strTemp.StartsWith("https://")
                     || strTemp.StartsWith("ftp://")) {
-                    WebRequest httpRequest = HttpWebRequest.Create(strTemp);
+                    WebRequest httpRequest = HttpWebRequest.Create(strURL.Trim());
                     WebResponse httpResponse = httpRequest.GetResponse();
-                    tempImg = Image.FromStream(httpResponse.GetResponseStream());
+                    MemoryStream imageStream = new MemoryStream();
+                    httpResponse.GetResponseStream().CopyTo(imageStream);
+                    imageStream.Position = 0;
+                    tempImg = Image.FromStream(imageStream);
                     httpResponse.Close();
                 } else {
                     tempImg = System.Drawing.Image.FromFile(strURL);
