@@ -356,11 +356,12 @@ namespace ZenviVio
 		public override void Invalidate()
 		{
 			Rectangle vRect = Bounds;
+			vRect.Offset(-this.Left,-this.Top);
 			vRect = Rectangle.Union(vRect,GetDragRect(1));
 			vRect = Rectangle.Union(vRect,GetDragRect(2));
 			Rectangle vTextRect = TextRect;
 			if(!vTextRect.IsEmpty)vRect = Rectangle.Union(vRect,vTextRect);
-			vRect.Offset(this.myParent.AbsLeft,this.myParent.AbsTop);
+			vRect.Offset(this.myParent.AbsLeft + this.Left,this.myParent.AbsTop + this.Top);
 			this.myOwnerDocument.AddInvalidateRect(vRect);
 		}
 
