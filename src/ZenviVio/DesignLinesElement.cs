@@ -98,14 +98,14 @@ namespace ZenviVio {
         #region 点损伤测试
 
         /// <summary>
-        /// Square handle centred on the vertex, in element-local coordinates. Vertex (50,40) with
-        /// Left 30, Top 20 and DragRectSize 6 gives a handle at (17,17).
+        /// Square handle centred on the vertex, in the parent's coordinates. Vertex (50,40) with
+        /// DragRectSize 6 gives a handle at (47,37).
         /// </summary>
         private Rectangle GetDragRect(int index) {
             Rectangle dragRect = new Rectangle(0, 0, DragRectangle.DragRectSize, DragRectangle.DragRectSize);
             Point p = myPoints[index];
-            dragRect.X = p.X - dragRect.Width / 2 - Left;
-            dragRect.Y = p.Y - dragRect.Height / 2 - Top;
+            dragRect.X = p.X - dragRect.Width / 2;
+            dragRect.Y = p.Y - dragRect.Height / 2;
             return dragRect;
         }
         #endregion
@@ -175,7 +175,7 @@ namespace ZenviVio {
             mc.ClipRectangle = myParent.GetLimitedBoundForDrag();
             //测试损伤点
             for (int i = 0; i < myPoints.Count; i++) { 
-                if(GetDragRect(i).Contains(e.X,e.Y)) {
+                if(GetDragRect(i).Contains(e.ParentX,e.ParentY)) {
                     // The tag tells the drag callback which vertex moves. -1 means the whole line
                     // moves.
                     mc.Tag = i;
@@ -199,7 +199,7 @@ namespace ZenviVio {
             //测试线的相交
             for (int i = 1; i < myPoints.Count; i++) {
                 double dist = MathCommon.DistanceToLine(myPoints[i - 1].X, myPoints[i - 1].Y,
-                    myPoints[i].X, myPoints[i].Y, e.X, e.Y, true);
+                    myPoints[i].X, myPoints[i].Y, e.ParentX, e.ParentY, true);
                 if (dist >= 0 && dist < 3 + intLineWidth / 2) {
                     mc.Tag = -1;
                     if (mc.CaptureMouseMove()) {
@@ -252,7 +252,7 @@ namespace ZenviVio {
                 // Dragging the whole line shifts every preview point by the cursor's movement
                 // since the drag started.
                 Point p2 = Point.Empty;
-                for (int i = 1; i < myPoints.Count; i++) {
+                for (int i = 1; i <= myPoints.Count; i++) {
                     p2 = startPoint;
                     startPoint.X = parentLeft + myPoints[i - 1].X;
                     startPoint.Y = parentTop + myPoints[i - 1].Y;
