@@ -320,7 +320,10 @@ namespace ZenviVio {
 
         
 		public override bool RefreshSize(Graphics g) {
-			myDrawer.Items = PieElement.Drawer.Items;
+			DesignPieElement pie = PieElement;
+			if (pie == null)
+				return true;
+			myDrawer.Items = pie.Drawer.Items;
 			myDrawer.RefreshSize();
             // Only the height follows the content, and only when there is content and AutoSize is
             // on.
@@ -333,7 +336,10 @@ namespace ZenviVio {
             base.CustomDraw(e);
 			// Reuses the pie drawer's item list, so the legend lists the same entries and colours
 			// as the slices.
-			myDrawer.Items = PieElement.Drawer.Items;
+			DesignPieElement pie = PieElement;
+			if (pie == null)
+				return;
+			myDrawer.Items = pie.Drawer.Items;
 			myDrawer.Bounds = e.ViewBounds;
 			myDrawer.Draw(e.Graphics,e.ClipRect);
 		}
