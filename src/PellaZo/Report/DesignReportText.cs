@@ -104,7 +104,7 @@ namespace PellaZo.Report
 				
 				// No line starts below the break. With more than one line, a break inside the last
 				// line moves to that line's top.
-				if (!bolFind&&myContainer.Lines.Count>1)
+				if (!bolFind&&myContainer.Lines.Count>0)
 					if (myContainer.Lines.LastLine.Bottom+mbrct.Top>info.Pos)
 					info.Pos=myContainer.Lines.LastLine.Top+mbrct.Top;
 				
