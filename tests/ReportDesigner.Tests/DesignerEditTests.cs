@@ -173,6 +173,9 @@ namespace ReportDesigner.Tests
 					Assert.Same(e, frm.Control.PropertyList.BindObject);
 				}
 				Assert.True(frm.myToolbar.GetPushed("point"));
+				// A pie text in a panel that holds no pie is laid out and drawn all the same.
+				Make(doc, (DesignElementContainer)panel, "reportpietext", new Rectangle(5, 5, 60, 20));
+				Picture(doc).Dispose();
 			}
 			finally
 			{

@@ -282,6 +282,9 @@ namespace ReportDesigner.Tests
 					tree.RootPath = inner.RootPath;
 					tree.RefreshView();
 					Assert.Equal("orders", tree.RootElement.Name);
+					// The root itself, picked before, is selected again from its empty path.
+					tree.RelationPath = "";
+					Assert.Same(tree.RootElement, tree.SelectedElement);
 					tree.SelectedElement = (DataSourceElement)tree.RootElement.Items[0];
 					list.Items["innerdatasource"].DisplayValue = tree.RelationPath;
 				}

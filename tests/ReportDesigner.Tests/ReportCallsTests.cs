@@ -94,6 +94,20 @@ namespace ReportDesigner.Tests
 			// The element that starts a new page ends the third page; the last page ends above the tail.
 			Assert.Equal(2000, doc.Pages[3].Top);
 			Assert.Equal(2400 - 30, doc.Pages[3].Bottom);
+
+			// A table of one row, or a text of one line, that the break at 969 cuts starts the next page.
+			doc = NewReport();
+			table = (DesignReportTable)Add(doc, "reporttable", 0, 950, 300, 40);
+			table.InitTable(1, 2, 150, 40);
+			doc.Height = 2000;
+			doc.RefreshPages();
+			Assert.Equal(950, doc.Pages[1].Top);
+			doc = NewReport();
+			text = (DesignReportText)Add(doc, "reporttext", 0, 960, 300, 30);
+			text.Text = "a";
+			doc.Height = 2000;
+			doc.RefreshPages();
+			Assert.Equal(960, doc.Pages[1].Top);
 		}
 
 		[Fact]
@@ -283,6 +297,7 @@ namespace ReportDesigner.Tests
 				DesignReportPanel panel = (DesignReportPanel)Add(design, "reportpanel", 0, 300, 300, 40);
 				panel.DataSource = "x";
 				Label(panel, "[n]=[t]", 0, 0);
+				Label(panel, "[../list/name]", 0, 20);
 
 				DesignReportDocument doc = (DesignReportDocument)design.CreateRuntimeDocument();
 				new ReportHtmlBuilder().Document = doc;
@@ -298,6 +313,8 @@ namespace ReportDesigner.Tests
 				Assert.Equal(2, panels.Count);
 				Assert.Equal("q=1", Text(((DesignReportPanel)panels[0]).Items[0]));
 				Assert.Equal("w=2", Text(((DesignReportPanel)panels[1]).Items[0]));
+				// A parent step then a name reads the sibling source from the parent's record.
+				Assert.Equal("PEN", Text(((DesignReportPanel)panels[1]).Items[1]));
 			}
 		}
 
