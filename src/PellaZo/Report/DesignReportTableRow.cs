@@ -96,10 +96,10 @@ namespace PellaZo.Report
 				
 				//建立行标记;
 				ptr=RootElement.OwnerDocument.CreateElement(TagName);			
-				XMLPropertyPackage readstor=myOwnerDocument.CreateXMLPropertyPackage(ptr);
+				XMLPropertyPackage saver=myOwnerDocument.CreateXMLPropertyPackage(ptr);
 				// The runtime row element gets its properties from the same SaveProperties used
 				// for storage, so id, datasource, height and tablehead travel with it.
-				this.SaveProperties(readstor);
+				this.SaveProperties(saver);
 				myOwnerDocument.AfterWriteXMLProperty(ptr,this);
 				RootElement.AppendChild(ptr);
 				RootElement=ptr;
