@@ -327,7 +327,7 @@ namespace DBStruct
 		}
 
 		/// <summary>
-		/// LabelEditMode 1 edits the description and any other mode edits the name. The setter
+		/// LabelEditMode.ObjectDesc edits the description and any other mode edits the name. The setter
 		/// casts the parent to a table element. It resizes and repaints the parent only when the
 		/// preferred width actually changed.
 		/// </summary>
@@ -335,14 +335,14 @@ namespace DBStruct
 		{
 			get
 			{
-				if(((DesignDBDocument)this.myOwnerDocument).LabelEditMode == 1)
+				if(((DesignDBDocument)this.myOwnerDocument).LabelEditMode == LabelEditMode.ObjectDesc)
 					return this.Desc;
 				else
 					return this.FName;
 			}
 			set
 			{
-				if(((DesignDBDocument)this.myOwnerDocument).LabelEditMode == 1)
+				if(((DesignDBDocument)this.myOwnerDocument).LabelEditMode == LabelEditMode.ObjectDesc)
 					this.Desc = value;
 				else
 					this.FName = value;
