@@ -415,7 +415,7 @@ namespace ZenviVio
 		protected Pen CreatePen()
 		{
 			Pen vPen = new Pen(intColor,intLineWidth);
-			vPen.DashStyle = (DashStyle)intDashStyle;
+			vPen.DashStyle = intDashStyle;
 			vPen.DashCap = intDashCap;
 			if(intArrow1Size > 0)
 				vPen.CustomStartCap = new System.Drawing.Drawing2D.AdjustableArrowCap(intArrow1Size,intArrow1Size);

@@ -285,7 +285,7 @@ namespace ReportDesigner.Tests
 					// The root itself, picked before, is selected again from its empty path.
 					tree.RelationPath = "";
 					Assert.Same(tree.RootElement, tree.SelectedElement);
-					tree.SelectedElement = (DataSourceElement)tree.RootElement.Items[0];
+					tree.SelectedElement = tree.RootElement.Items[0];
 					list.Items["innerdatasource"].DisplayValue = tree.RelationPath;
 				}
 				Commit(list, list.Items["innerdatasource"]);
