@@ -182,14 +182,14 @@ namespace JalroRia
 			if(myStream!=null)
 			{
 				Image src=Image.FromStream(myStream);//转换Stream对象为Image对象
+				// The 32-bit copy no longer needs the stream, and under libgdiplus it takes the
+				// transparent colour, which a 24-bit bitmap would leave opaque.
 				Image img=new Bitmap(src);
 				src.Dispose();
 				// Transparency is applied only to bitmaps and only when a colour other than
 				// Color.Transparent was set, so the default leaves pixels untouched.
 				if(img is Bitmap && intTransparentColor!=Color.Transparent)//如果是位图，则置透明色
 				{
-					// libgdiplus leaves a 24-bit bitmap opaque; its 32-bit copy takes the colour.
-					img=new Bitmap(img);
 					((Bitmap)img).MakeTransparent(intTransparentColor);
 				}
 				int i=Add(vKey,img);//调用底层生成方法，直接输入img对象		
