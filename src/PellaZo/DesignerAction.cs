@@ -516,31 +516,43 @@ namespace PellaZo
 				if (dlg.ShowDialog() == DialogResult.OK)
 				{
 					// The image is rendered with DesignMode off, and DesignMode is switched back
-					// on after rendering.
+					// on after rendering, also when rendering fails.
 					myDocument.DesignMode = false;
 					string strFile = dlg.FileName;
 					string strExt = FileHelper.GetExtension(strFile);
 					Status = "正在保存图片文件 " + strFile;
+					bool bolSaved = false;
 					// The extension is compared exactly with "PNG" and "EMF". Any other result
 					// writes no image.
-					if (strExt == "PNG")
+					try
 					{
-						Bitmap img = myDocument.CreateBMP(1f,10);
-						myDocument.DesignMode = true;
-						if (img != null)
+						if (strExt == "PNG")
 						{
-							img.Save(strFile,ImageFormat.Png);
-							img.Dispose();
+							Bitmap img = myDocument.CreateBMP(1f,10);
+							myDocument.DesignMode = true;
+							if (img != null)
+							{
+								img.Save(strFile,ImageFormat.Png);
+								img.Dispose();
+								bolSaved = true;
+							}
+						}
+						if (strExt == "EMF")
+						{
+							FileStream stream = new FileStream(strFile,FileMode.Create,FileAccess.Write);
+							bolSaved = myDocument.CreateMetaImage(stream);
+							stream.Close();
+							myDocument.DesignMode = true;
 						}
 					}
-					if (strExt == "EMF")
+					finally
 					{
-						FileStream stream = new FileStream(strFile,FileMode.Create,FileAccess.Write);
-						if (myDocument.CreateMetaImage(stream))
-							stream.Close();
 						myDocument.DesignMode = true;
 					}
-					Status = AppResource.Instance.GetStringRes("saveimagealert",strFile);
+					if (bolSaved)
+						Status = AppResource.Instance.GetStringRes("saveimagealert",strFile);
+					else
+						Status = "未能保存图片文件 " + strFile;
 				}
 			}
 		}

@@ -175,7 +175,7 @@ namespace PellaZo
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // Design mode is switched off so the exported image is drawn in its non-design
-                    // appearance. Every branch that returns fn switches it back on first.
+                    // appearance. It is switched back on however the method leaves.
                     myDocument.DesignMode = false;
                     string fn = dlg.FileName;
                     string ext = FileHelper.GetExtension(fn);
@@ -183,30 +183,37 @@ namespace PellaZo
                     // The comparison is against the upper-case forms "PNG" and "EMF", so it works
                     // only if FileHelper.GetExtension returns the extension in that form. Any
                     // other extension falls through and returns null.
-                    if (ext == "PNG")
+                    try
                     {
-                        // The arguments 1 and 10 are passed to CreateBMP unchanged. The bitmap is
-                        // saved and disposed here, and null means nothing was written for a PNG.
-                        Bitmap mBmp = myDocument.CreateBMP(1, 10);
-                        myDocument.DesignMode = true;
-                        if (mBmp != null)
+                        if (ext == "PNG")
                         {
-                            mBmp.Save(fn, System.Drawing.Imaging.ImageFormat.Png);
-                            mBmp.Dispose();
-                            return fn;
+                            // The arguments 1 and 10 are passed to CreateBMP unchanged. The bitmap is
+                            // saved and disposed here, and null means nothing was written for a PNG.
+                            Bitmap mBmp = myDocument.CreateBMP(1, 10);
+                            myDocument.DesignMode = true;
+                            if (mBmp != null)
+                            {
+                                mBmp.Save(fn, System.Drawing.Imaging.ImageFormat.Png);
+                                mBmp.Dispose();
+                                return fn;
+                            }
+                        }
+                        if (ext == "EMF")
+                        {
+                            // The method returns fn only when the metafile was written.
+                            FileStream mOutStream = new FileStream(fn, FileMode.Create, FileAccess.Write);
+                            bool bolSaved = myDocument.CreateMetaImage(mOutStream);
+                            mOutStream.Close();
+                            myDocument.DesignMode = true;
+                            if (bolSaved)
+                                return fn;
                         }
                     }
-                    if (ext == "EMF")
+                    finally
                     {
-                        // The stream is closed here only when CreateMetaImage returns true. The
-                        // method returns fn whether or not the metafile was written.
-                        FileStream mOutStream = new FileStream(fn, FileMode.Create, FileAccess.Write);
-                        if (myDocument.CreateMetaImage(mOutStream))
-                            mOutStream.Close();
                         myDocument.DesignMode = true;
-                        return fn;
                     }
-                    SetStatusText("成功保存到 " + fn);
+                    SetStatusText("未能保存图片文件 " + fn);
                 }
             }
             return null;

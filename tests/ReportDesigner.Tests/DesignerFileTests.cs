@@ -52,20 +52,7 @@ namespace ReportDesigner.Tests
 				PropertyList list = frm.Control.PropertyList;
 				Assert.Equal("未保存到文件", list.Items["filename"].DisplayValue);
 
-				// The open dialog is answered once it is up: the file's name is typed and Open pressed.
-				EventHandler answer = null;
-				answer = delegate
-				{
-					Form dialog = Application.OpenForms[Application.OpenForms.Count - 1];
-					if (dialog == frm)
-						return;
-					Application.Idle -= answer;
-					foreach (Control c in dialog.Controls)
-						if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
-							c.Text = file;
-					((Button)dialog.AcceptButton).PerformClick();
-				};
-				Application.Idle += answer;
+				Answer(frm, file);
 				frm.HandleCommand("open");
 				Assert.Equal(file, list.Items["filename"].DisplayValue);
 				DesignReportLabel back = (DesignReportLabel)doc.Items[0];
@@ -138,6 +125,14 @@ namespace ReportDesigner.Tests
 					Assert.Equal(Color.Black.ToArgb(), png.GetPixel(10, 30).ToArgb());
 					Assert.Equal(Color.White.ToArgb(), png.GetPixel(3, 30).ToArgb());
 				}
+
+				// Any other extension writes nothing, says so, and leaves the design mode on.
+				string other = Path.ChangeExtension(file, ".jpg");
+				Answer(frm, other);
+				frm.HandleCommand("saveimage");
+				Assert.False(File.Exists(other));
+				Assert.True(doc.DesignMode);
+				Assert.Equal("未能保存图片文件 " + other, frm.Status);
 			}
 			finally
 			{
@@ -387,6 +382,24 @@ namespace ReportDesigner.Tests
 				timer.Dispose();
 				Stop(frm);
 			}
+		}
+
+		// A file dialog is answered once it is up: the file's name is typed and its accept button pressed.
+		static void Answer(Form frm, string file)
+		{
+			EventHandler answer = null;
+			answer = delegate
+			{
+				Form dialog = Application.OpenForms[Application.OpenForms.Count - 1];
+				if (dialog == frm)
+					return;
+				Application.Idle -= answer;
+				foreach (Control c in dialog.Controls)
+					if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+						c.Text = file;
+				((Button)dialog.AcceptButton).PerformClick();
+			};
+			Application.Idle += answer;
 		}
 
 		internal static frmReportDesigner Start()
