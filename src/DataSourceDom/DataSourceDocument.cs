@@ -631,9 +631,8 @@ namespace DataSourceDom
                         else
                         {
                             string strName = strItems[i];
-                            if (string.Compare(strName, "value", true) == 0)
-                                sb.Append(ds.Value);
-                            else if (string.Compare(strName, "@value", true) == 0)
+                            // [%value%] is passed as a parameter, as [%@value%] is.
+                            if (string.Compare(strName, "value", true) == 0 || string.Compare(strName, "@value", true) == 0)
                             {
                                 sb.Append(conn is Npgsql.NpgsqlConnection ? " @p" + cmd.Parameters.Count + " " : " ? ");
 

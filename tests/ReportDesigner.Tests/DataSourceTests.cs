@@ -58,6 +58,7 @@ namespace ReportDesigner.Tests
 			string xml = "<datasourcedocument><name>ds</name><variable><item value=\"tab\">orders</item></variable><Items>"
 				+ Source("customers", "<sql>select id, name from customers order by id</sql><Items>"
 					+ Source("name", "")
+					+ Source("same", "<fieldname>name</fieldname><sql>select count(*) from customers where name = [%value%]</sql>")
 					+ Source("orders", "<fieldname>id</fieldname><sql><![CDATA[select created, amount from orders where customer_id = [%@value%] order by created]]></sql><Items>"
 						+ Source("created", "<format>date:yyyy-MM-dd</format>")
 						+ Source("amount", "<format>int:000</format>")
@@ -69,6 +70,8 @@ namespace ReportDesigner.Tests
 			{
 				XmlDocument xd = Run(xml, conn);
 				Assert.Equal("Ann|Bob", Join(xd, "customers/record/name"));
+				// [%value%] goes in as a parameter, so a text value needs no quotes.
+				Assert.Equal("1|1", Join(xd, "customers/record/same"));
 				Assert.Equal("2024-03-05|2024-04-01|2024-05-09", Join(xd, "customers/record/orders/record/created"));
 				Assert.Equal("007|012|003", Join(xd, "customers/record/orders/record/amount"));
 				Assert.Equal("3", xd.SelectSingleNode("*/total").InnerText);
