@@ -847,7 +847,7 @@ namespace DataSourceDom
             {
                 object o1 = myExtensionObjects[key1];
                 Type t1 = o1.GetType();
-                MethodInfo[] ma = t1.GetMethods(BindingFlags.Public);
+                MethodInfo[] ma = t1.GetMethods(BindingFlags.Public | BindingFlags.Instance);
                 foreach (MethodInfo m1 in ma)
                 {
                     ParameterInfo[] ps = m1.GetParameters();
@@ -855,7 +855,12 @@ namespace DataSourceDom
                     {
                         DataSourceExtFunction ff = new DataSourceExtFunction();
 
-                        ff.Invoker = Delegate.CreateDelegate(t1, o1, m1.Name);
+                        // The delegate type is built from the method's own parameter and return types.
+                        Type[] ts = new Type[ps.Length + 1];
+                        for (int i = 0; i < ps.Length; i++)
+                            ts[i] = ps[i].ParameterType;
+                        ts[ps.Length] = m1.ReturnType;
+                        ff.Invoker = Delegate.CreateDelegate(System.Linq.Expressions.Expression.GetDelegateType(ts), o1, m1);
                         ff.MethodInfo = m1;
                         ff.Name = key1 + "." + m1.Name;
                         ff.OwnerDocument = this;
