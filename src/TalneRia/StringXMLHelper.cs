@@ -50,11 +50,11 @@ namespace TalneRia
 					// element node.
 					bool isempty = XMLReader.IsEmptyElement;
 					XMLWriter.WriteStartElement(XMLReader.Prefix, 
-						XMLReader.Name,
+						XMLReader.LocalName,
 						XMLReader.NamespaceURI);
 					while (XMLReader.MoveToNextAttribute())
 						XMLWriter.WriteAttributeString(XMLReader.Prefix, 
-							XMLReader.Name,
+							XMLReader.LocalName,
 							XMLReader.NamespaceURI,
 							XMLReader.Value);
 					// An empty element has no EndElement node of its own, so it is closed here.
