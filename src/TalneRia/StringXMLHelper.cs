@@ -155,8 +155,10 @@ namespace TalneRia
 		{
 			if(strData != null)
 			{
-				// Only '"', '>' and '<' are replaced; '&' and '\'' pass through unchanged. Null
-				// gives "".
+				// '&' is replaced first, so the entities written after it are not escaped again.
+				// '\'' passes through unchanged. Null gives "".
+				if(strData.IndexOf('&') >= 0)
+					strData = strData.Replace("&","&amp;");
 				if(strData.IndexOf('"') >= 0)
 					strData = strData.Replace("\"","&quot;");
 				if(strData.IndexOf('>') >= 0)
