@@ -54,7 +54,10 @@ namespace SelbeNix
         public override int Read(byte[] buffer, int offset, int count)
         {
             int k=myBaseStream.Read(buffer, offset, count);
-            if(k > 0 && myDecrypter != null) myDecrypter.Decrypt(buffer, offset, k);
+            // Each byte is decrypted alone, as ReadByte does, so the result does not depend on how
+            // the data is split into reads.
+            if(k > 0 && myDecrypter != null)
+                for (int i = offset; i < offset + k; i++) buffer[i] = myDecrypter.Decrypt(buffer[i]);
             return k;
         }
         public override int ReadByte()
@@ -70,7 +73,7 @@ namespace SelbeNix
             {
                 byte[] copy = new byte[offset + count];
                 System.Array.Copy(buffer, offset, copy, offset, count);
-                myEncrypter.Encrypt(copy, offset, count);
+                for (int i = offset; i < offset + count; i++) copy[i] = myEncrypter.Encrypt(copy[i]);
                 myBaseStream.Write(copy, offset, count);
                 return;
             }
