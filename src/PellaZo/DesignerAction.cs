@@ -529,7 +529,6 @@ namespace PellaZo
 						if (strExt == "PNG")
 						{
 							Bitmap img = myDocument.CreateBMP(1f,10);
-							myDocument.DesignMode = true;
 							if (img != null)
 							{
 								img.Save(strFile,ImageFormat.Png);
@@ -542,7 +541,6 @@ namespace PellaZo
 							FileStream stream = new FileStream(strFile,FileMode.Create,FileAccess.Write);
 							bolSaved = myDocument.CreateMetaImage(stream);
 							stream.Close();
-							myDocument.DesignMode = true;
 						}
 					}
 					finally

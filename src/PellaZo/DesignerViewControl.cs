@@ -190,7 +190,6 @@ namespace PellaZo
                             // The arguments 1 and 10 are passed to CreateBMP unchanged. The bitmap is
                             // saved and disposed here, and null means nothing was written for a PNG.
                             Bitmap mBmp = myDocument.CreateBMP(1, 10);
-                            myDocument.DesignMode = true;
                             if (mBmp != null)
                             {
                                 mBmp.Save(fn, System.Drawing.Imaging.ImageFormat.Png);
@@ -204,7 +203,6 @@ namespace PellaZo
                             FileStream mOutStream = new FileStream(fn, FileMode.Create, FileAccess.Write);
                             bool bolSaved = myDocument.CreateMetaImage(mOutStream);
                             mOutStream.Close();
-                            myDocument.DesignMode = true;
                             if (bolSaved)
                                 return fn;
                         }
